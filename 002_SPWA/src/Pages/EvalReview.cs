@@ -1,0 +1,537 @@
+using Microsoft.AspNetCore.Components;
+using System.Collections.Generic;
+using MatBlazor;
+using System.Threading.Tasks;
+using System;
+using SPWA.DataAccess.Data.EvaluationServices;
+using System.Linq;
+using SPWA.DataAccess.Data.Models;
+using Project.Data.Project;
+using Microsoft.AspNetCore.Components.Server;
+using Microsoft.AspNetCore.Components.Authorization;
+
+namespace SPWA.Pages
+{
+    [Route("/evaluationReview")]
+    public class EvalReview : ComponentBase
+    {
+        [Inject]
+        private EvaluationServices EvaluationServices { get; set; }
+        [Inject]
+        private ProjectService ProjectService { get; set; }
+        #region TableParameter
+        /// <summary>
+        /// These lists are handed to the tables as Items. Rows appear in the order EvalGen adds
+        /// them, which is also the question-number order.
+        /// </summary>
+        private List<SPWA.DataAccess.Data.EvalAnswers> responsesPO = new List<SPWA.DataAccess.Data.EvalAnswers>();
+        private List<SPWA.DataAccess.Data.EvalAnswers> responsesSE = new List<SPWA.DataAccess.Data.EvalAnswers>();
+        private List<SPWA.DataAccess.Data.EvalAnswers> responsesTM = new List<SPWA.DataAccess.Data.EvalAnswers>();
+        /// <summary>
+        /// After EvalGen these properties point to the last row added to their list. They are only
+        /// used as scratch variables while the rows are built.
+        /// </summary>
+        private SPWA.DataAccess.Data.EvalAnswers responsePO { get; set; } = new SPWA.DataAccess.Data.EvalAnswers();
+        private SPWA.DataAccess.Data.EvalAnswers responseSE { get; set; } = new SPWA.DataAccess.Data.EvalAnswers();
+        private SPWA.DataAccess.Data.EvalAnswers responseTM { get; set; } = new SPWA.DataAccess.Data.EvalAnswers();
+
+        #endregion
+
+
+        #region Questions and Responses
+        /// <summary>
+        /// Each question string carries its own number prefix, so reordering the array changes the
+        /// displayed order but not the numbers. The answer arrays below must keep the same index
+        /// order as this one.
+        /// </summary>
+        private string[] questionsPO = { "1: Has your product owner been in touch with you throughout the sprint?",
+                                         "2: Has your product owner properly set the expectation for what should be delivered by the end of the sprint?",
+                                         "3: Has your product owner change the requirements in the middle of the sprint?",
+                                         "4: Are you happy with the frequency and quality of the feedback that you have received from your product owner during the sprint?"
+                                       };
+        /// <summary>
+        /// This array has one answer per product-owner question, in the same order, and its length
+        /// must stay 4. The values are displayed as text only, never parsed.
+        /// </summary>
+        private string[] responsePO1 = { "5", "5", "1", "5" };
+        private string[] responsePO2 = { "5", "4", "2", "5" };
+
+        /// <summary>
+        /// Self-evaluation questions. This array, responseSE1 and responseSE2 must all hold 27
+        /// entries, because EvalGen walks them with a fixed bound.
+        /// </summary>
+        private string[] questionsSE = { "1: Hours worked",
+                                         "2: Number of days with more than two hours of work",
+                                         "3: Number of days with more than two hours of overlapping work time with one or more teammates",
+                                         "4: Are you happy with the frequency and quality of the feedback that you have received from your product owner during the sprint?",
+                                         "5: Daily Scrum Meetings - Number of days contributing to taking meeting minutes",
+                                         "6: Daily Scrum Meetings - Number of days catching up with the status of the work by other team members",
+                                         "7: Sprint Planning Meeting - Attended the meeting on time",
+                                         "8: Sprint Planning Meeting - Stayed for the whole meeting",
+                                         "9: Sprint Planning Meeting - Contributed to taking the meeting minutes",
+                                         "10: Sprint Planning Meeting - Contributed to estimating user stories",
+                                         "11: Sprint Planning Meeting - Contributing to a fair workload distribution among team members",
+                                         "12: Backlog Grooming Meeting - Attended the meeting on time",
+                                         "13: Backlog Grooming Meeting - Stayed for the whole meeting",
+                                         "14: Backlog Grooming Meeting - Contributed to the discussions and breaking down of the epics",
+                                         "15: Backlog Grooming Meeting - Contributed to estimating user stories",
+                                         "16: Backlog Grooming Meeting - Contributed to mapping user stories to future sprints",
+                                         "17: Sprint Review Meeting - Attended the meeting on time",
+                                         "18: Sprint Review Meeting - Stayed for the whole meeting",
+                                         "19: Sprint Review Meeting - Contributed to showing the status of the assigned user stories",
+                                         "20: Sprint Review Meeting - Contributed to evaluating the status of the assigned user stories",
+                                         "21: Sprint Review Meeting - Contributed to deciding about the status of the assigned user stories",
+                                         "22: Sprint Retrospective Meeting - Attended the meeting on time",
+                                         "23: Sprint Retrospective Meeting - Stayed for the whole meeting",
+                                         "24: Sprint Retrospective Meeting - Contributed to evaluating the produced product",
+                                         "25: Sprint Retrospective Meeting - Contributed to evaluating the process",
+                                         "26: Story Points - Number of points assigned to you",
+                                         "27: Story Points - Number of points approved by PO"
+        };
+        /// <summary>
+        /// The entry at each index answers the question at the same index in questionsSE. Questions
+        /// 7 to 25 take Yes/No answers and the rest take numbers, all stored as strings.
+        /// </summary>
+        private string[] responseSE1 = {"5", "5", "1", "5", "1", "1", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes",
+                                        "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "1", "1"};
+        private string[] responseSE2 = {"5", "5", "1", "5", "1", "1", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes",
+                                        "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "1", "1"};
+
+        /// <summary>
+        /// Teammate questions. This array, responseTM1 and responseTM2 must all hold 37 entries to
+        /// match the loop bound in EvalGen.
+        /// </summary>
+        private string[] questionsTM = { "1: Total hours of working together on the same problem (not including ceremonial meeting times spent together)?",
+                                         "2: Number of days being in touch with you?",
+                                         "3: Number of days with more than two hours of overlapping work time with you?",
+                                         "4: Daily Scrum Meetings - Number of days attending the meeting on time?",
+                                         "5: Daily Scrum Meetings - Number of days contributing to taking meeting minutes",
+                                         "6: Daily Scrum Meetings - Number of days catching up with the status of the work by other team members",
+                                         "7: Sprint Planning Meeting - Attended the meeting on time",
+                                         "8: Sprint Planning Meeting - Stayed for the whole meeting",
+                                         "9: Sprint Planning Meeting - Contributed to taking the meeting minutes",
+                                         "10: Sprint Planning Meeting - Contributed to estimating user stories",
+                                         "11: Sprint Planning Meeting - Contributing to a fair workload distribution among team members",
+                                         "12: Backlog Grooming Meeting - Attended the meeting on time",
+                                         "13: Backlog Grooming Meeting - Stayed for the whole meeting",
+                                         "14: Backlog Grooming Meeting - Contributed to the discussions and breaking down of the epics",
+                                         "15: Backlog Grooming Meeting - Contributed to estimating user stories",
+                                         "16: Backlog Grooming Meeting - Contributed to mapping user stories to future sprints",
+                                         "17: Sprint Review Meeting - Attended the meeting on time",
+                                         "18: Sprint Review Meeting - Stayed for the whole meeting",
+                                         "19: Sprint Review Meeting - Contributed to showing the status of the assigned user stories",
+                                         "20: Sprint Review Meeting - Contributed to evaluating the status of the assigned user stories",
+                                         "21: Sprint Review Meeting - Contributed to deciding about the status of the assigned user stories",
+                                         "22: Sprint Retrospective Meeting - Attended the meeting on time",
+                                         "23: Sprint Retrospective Meeting - Stayed for the whole meeting",
+                                         "24: Sprint Retrospective Meeting - Contributed to evaluating the produced product",
+                                         "25: Sprint Retrospective Meeting - Contributed to evaluating the process",
+                                         "26: Story Points - Number of points assigned to your teammate",
+                                         "27: Story Points - Number of points approved by PO for the points assigned to your teammate",
+                                         "28: Had a clear understanding of what was expected of them?",
+                                         "29: Maximized the use of her/his individual skill set for the benefit of the team?",
+                                         "30: Complied with mechanisms to track the progress of the project?",
+                                         "31: Could be expected to complete assignments in a timely fashion?",
+                                         "32: Showed respect for the opinions of the other team members?",
+                                         "33: Showed willingness to negotiate and compromise?",
+                                         "34: Contributed her/his own ideas and viewpoints?",
+                                         "35: Did their fair share of the work?",
+                                         "36: Actively sought and shared information from/with other team members?",
+                                         "37: Was flexible/adaptable to changing requirements?"};
+
+        /// <summary>
+        /// The order follows questionsTM: numeric answers for 1 to 6, Yes/No for 7 to 25, and
+        /// numeric for 26 to 37.
+        /// </summary>
+        private string[] responseTM1 = { "5", "5", "1", "5", "5", "1", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "1", "1", "1", "1", "1", "1", "1", "1", "1", "1", "1", "1" };
+        private string[] responseTM2 = { "5", "5", "1", "5", "5", "1", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "1", "1", "1", "1", "1", "1", "1", "1", "1", "1", "1", "1" };
+        private List<Project.Data.Project.Project> projects = new List<Project.Data.Project.Project>();
+        /// <summary>
+        /// This stays null until OnInitializedAsync has fetched the data.
+        /// </summary>
+        private List<Evaluation> evaluations;
+
+        /// <summary>
+        /// The MatMenu components below use this ForwardRef as their anchor. Whichever button is
+        /// given RefBack is the element a menu with the matching TargetForwardRef attaches to.
+        /// </summary>
+        private ForwardRef buttonForwardRef = new ForwardRef();
+        /// <summary>
+        /// This is assigned by a reference capture during rendering. It is null before the first
+        /// render, so ProjectClick only works once the page has rendered.
+        /// </summary>
+        private BaseMatMenu ProjectList;
+        private BaseMatMenu SprintList;
+        #endregion
+
+        /// <summary>
+        /// The sequence numbers passed to the builder identify each source position for Blazor's
+        /// diffing. They must stay unique and constant for a given position, including the ones
+        /// inside the foreach, rather than being computed per item.
+        /// </summary>
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        {
+            __builder.OpenComponent<global::MatBlazor.MatDialogTitle>(0);
+            __builder.AddAttribute(1, "Class", "mat-h1");
+            __builder.AddAttribute(2, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
+                __builder2.AddMarkupContent(3, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatButton>(4);
+                __builder2.AddAttribute(5, "Label", "Project Name");
+                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(6, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(ProjectClick))));
+                __builder2.AddAttribute(7, "RefBack", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(8, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatMenu>(9);
+                __builder2.AddAttribute(10, "TargetForwardRef", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.AddAttribute(11, "Style", "font-family:\'Nunito\';font-size:x-large");
+                __builder2.AddAttribute(12, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
+                    __builder3.AddMarkupContent(13, "\r\n        ");
+                    __builder3.OpenComponent<global::MatBlazor.MatList>(14);
+                    __builder3.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
+                        __builder4.AddMarkupContent(16, "\r\n");
+                        // The menu holds one item per project returned for the user. If that list
+                        // is empty, the menu opens with no entries.
+                        foreach (var project in projects)
+                        {
+                            __builder4.AddContent(17, "                ");
+                            __builder4.OpenComponent<global::MatBlazor.MatListItem>(18);
+                            // Every project item is wired to the same handler with no argument, so
+                            // the handler cannot tell which project was clicked.
+                            __builder4.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(19, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(testFunct))));
+                            __builder4.AddAttribute(20, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                                __builder5.AddContent(21, project.Title);
+                            }
+                            ));
+                            __builder4.CloseComponent();
+                            __builder4.AddMarkupContent(22, "\r\n");
+                        }
+                        __builder4.AddContent(23, "        ");
+                    }
+                    ));
+                    __builder3.CloseComponent();
+                    __builder3.AddMarkupContent(24, "\r\n    ");
+                }
+                ));
+                // The reference capture stores the MatMenu instance so that ProjectClick can open
+                // it from code.
+                __builder2.AddComponentReferenceCapture(25, __value => {
+                    ProjectList = (global::MatBlazor.MatMenu)__value;
+                }
+                );
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(26, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatButton>(27);
+                __builder2.AddAttribute(28, "Label", "Sprint #");
+                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(29, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(SprintClick))));
+                __builder2.AddAttribute(30, "RefBack", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(31, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatMenu>(32);
+                __builder2.AddAttribute(33, "TargetForwardRef", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.AddAttribute(34, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
+                    __builder3.AddMarkupContent(35, "\r\n        ");
+                    __builder3.OpenComponent<global::MatBlazor.MatList>(36);
+                    __builder3.AddAttribute(37, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
+                        __builder4.AddMarkupContent(38, "\r\n            ");
+                        // The sprint entries are fixed at six and do not depend on the loaded
+                        // projects or evaluations.
+                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(39);
+                        __builder4.AddAttribute(40, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                            __builder5.AddContent(41, "Sprint 1");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(42, "\r\n            ");
+                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(43);
+                        __builder4.AddAttribute(44, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                            __builder5.AddContent(45, "Sprint 2");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(46, "\r\n            ");
+                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(47);
+                        __builder4.AddAttribute(48, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                            __builder5.AddContent(49, "Sprint 3");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(50, "\r\n            ");
+                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(51);
+                        __builder4.AddAttribute(52, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                            __builder5.AddContent(53, "Sprint 4");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(54, "\r\n            ");
+                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(55);
+                        __builder4.AddAttribute(56, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                            __builder5.AddContent(57, "Sprint 5");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(58, "\r\n            ");
+                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(59);
+                        __builder4.AddAttribute(60, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
+                            __builder5.AddContent(61, "Sprint 6");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(62, "\r\n        ");
+                    }
+                    ));
+                    __builder3.CloseComponent();
+                    __builder3.AddMarkupContent(63, "\r\n    ");
+                }
+                ));
+                // The reference capture stores the sprint menu so that SprintClick can open it.
+                __builder2.AddComponentReferenceCapture(64, __value => {
+                    SprintList = (global::MatBlazor.MatMenu)__value;
+                }
+                );
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(65, "\r\n");
+            }
+            ));
+            __builder.CloseComponent();
+            __builder.AddMarkupContent(66, "\r\n");
+            __builder.OpenComponent<global::MatBlazor.MatDivider>(67);
+            __builder.CloseComponent();
+            __builder.AddMarkupContent(68, "\r\n");
+            __builder.OpenComponent<global::MatBlazor.MatTabGroup>(69);
+            __builder.AddAttribute(70, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
+                __builder2.AddMarkupContent(71, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatTab>(72);
+                __builder2.AddAttribute(73, "Label", "Individual");
+                __builder2.AddAttribute(74, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
+                    __builder3.AddMarkupContent(75, "\r\n        ");
+                    __builder3.OpenComponent<global::MatBlazor.MatTable<global::SPWA.DataAccess.Data.EvalAnswers>>(76);
+                    __builder3.AddAttribute(77, "Class", "mat-elevation-z5");
+                    __builder3.AddAttribute(78, "Items", responsesSE);
+                    __builder3.AddAttribute(79, "LoadOnScroll", true);
+                    __builder3.AddAttribute(80, "ShowPaging", true);
+                    __builder3.AddAttribute(81, "SortLabel", "Questions");
+                    __builder3.AddAttribute(82, "DebounceMilliseconds", 150);
+                    // A page size of 30 fits all 27 self-evaluation rows, so paging shows a single
+                    // page.
+                    __builder3.AddAttribute(83, "PageSize", 30);
+                    __builder3.AddAttribute(84, "HeaderRowTemplate", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
+                        __builder4.AddMarkupContent(85, "\r\n                ");
+                        // The header holds three columns. Each row template must output exactly
+                        // three td cells, in the order question, Student 1, Student 2, to stay
+                        // aligned with it.
+                        __builder4.AddMarkupContent(86, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
+                        __builder4.AddMarkupContent(87, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
+                        __builder4.AddMarkupContent(88, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
+                    }
+                    ));
+                    // context is the EvalAnswers row for the current item. Its three string
+                    // properties are added as text content, so Blazor HTML-encodes them.
+                    __builder3.AddAttribute(89, "RowTemplate", (Microsoft.AspNetCore.Components.RenderFragment<global::SPWA.DataAccess.Data.EvalAnswers>)((context) => (__builder4) => {
+                        __builder4.AddMarkupContent(90, "\r\n                ");
+                        __builder4.OpenElement(91, "td");
+                        __builder4.AddContent(92, context.Questions);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(93, "\r\n                ");
+                        __builder4.OpenElement(94, "td");
+                        __builder4.AddContent(95, context.Student1);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(96, "\r\n                ");
+                        __builder4.OpenElement(97, "td");
+                        __builder4.AddContent(98, context.Student2);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(99, "\r\n            ");
+                    }
+                    ));
+                    __builder3.CloseComponent();
+                    __builder3.AddMarkupContent(100, "\r\n    ");
+                }
+                ));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(101, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatTab>(102);
+                __builder2.AddAttribute(103, "Label", "Teammate");
+                __builder2.AddAttribute(104, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
+                    __builder3.AddMarkupContent(105, "\r\n        ");
+                    __builder3.OpenComponent<global::MatBlazor.MatTable<global::SPWA.DataAccess.Data.EvalAnswers>>(106);
+                    __builder3.AddAttribute(107, "Class", "mat-elevation-z5");
+                    __builder3.AddAttribute(108, "Items", responsesTM);
+                    __builder3.AddAttribute(109, "LoadOnScroll", true);
+                    __builder3.AddAttribute(110, "ShowPaging", true);
+                    __builder3.AddAttribute(111, "SortLabel", "Questions");
+                    __builder3.AddAttribute(112, "DebounceMilliseconds", 150);
+                    // A page size of 50 covers the 37 teammate rows on one page.
+                    __builder3.AddAttribute(113, "PageSize", 50);
+                    __builder3.AddAttribute(114, "HeaderRowTemplate", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
+                        __builder4.AddMarkupContent(115, "\r\n                ");
+                        __builder4.AddMarkupContent(116, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
+                        __builder4.AddMarkupContent(117, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
+                        __builder4.AddMarkupContent(118, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
+                    }
+                    ));
+                    __builder3.AddAttribute(119, "RowTemplate", (Microsoft.AspNetCore.Components.RenderFragment<global::SPWA.DataAccess.Data.EvalAnswers>)((context) => (__builder4) => {
+                        __builder4.AddMarkupContent(120, "\r\n                ");
+                        __builder4.OpenElement(121, "td");
+                        __builder4.AddContent(122, context.Questions);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(123, "\r\n                ");
+                        __builder4.OpenElement(124, "td");
+                        __builder4.AddContent(125, context.Student1);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(126, "\r\n                ");
+                        __builder4.OpenElement(127, "td");
+                        __builder4.AddContent(128, context.Student2);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(129, "\r\n            ");
+                    }
+                    ));
+                    __builder3.CloseComponent();
+                    __builder3.AddMarkupContent(130, "\r\n    ");
+                }
+                ));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(131, "\r\n    ");
+                __builder2.OpenComponent<global::MatBlazor.MatTab>(132);
+                __builder2.AddAttribute(133, "Label", "ProductOwner");
+                __builder2.AddAttribute(134, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
+                    __builder3.AddMarkupContent(135, "\r\n        ");
+                    __builder3.OpenComponent<global::MatBlazor.MatTable<global::SPWA.DataAccess.Data.EvalAnswers>>(136);
+                    __builder3.AddAttribute(137, "Class", "mat-elevation-z5");
+                    __builder3.AddAttribute(138, "Items", responsesPO);
+                    __builder3.AddAttribute(139, "LoadOnScroll", true);
+                    __builder3.AddAttribute(140, "ShowPaging", true);
+                    __builder3.AddAttribute(141, "SortLabel", "Questions");
+                    __builder3.AddAttribute(142, "DebounceMilliseconds", 150);
+                    // A page size of 5 covers the 4 product-owner rows.
+                    __builder3.AddAttribute(143, "PageSize", 5);
+                    __builder3.AddAttribute(144, "HeaderRowTemplate", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
+                        __builder4.AddMarkupContent(145, "\r\n                ");
+                        __builder4.AddMarkupContent(146, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
+                        __builder4.AddMarkupContent(147, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
+                        __builder4.AddMarkupContent(148, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
+                    }
+                    ));
+                    __builder3.AddAttribute(149, "RowTemplate", (Microsoft.AspNetCore.Components.RenderFragment<global::SPWA.DataAccess.Data.EvalAnswers>)((context) => (__builder4) => {
+                        __builder4.AddMarkupContent(150, "\r\n                ");
+                        __builder4.OpenElement(151, "td");
+                        __builder4.AddContent(152, context.Questions);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(153, "\r\n                ");
+                        __builder4.OpenElement(154, "td");
+                        __builder4.AddContent(155, context.Student1);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(156, "\r\n                ");
+                        __builder4.OpenElement(157, "td");
+                        __builder4.AddContent(158, context.Student2);
+                        __builder4.CloseElement();
+                        __builder4.AddMarkupContent(159, "\r\n            ");
+                    }
+                    ));
+                    __builder3.CloseComponent();
+                    __builder3.AddMarkupContent(160, "\r\n    ");
+                }
+                ));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(161, "\r\n");
+            }
+            ));
+            __builder.CloseComponent();
+        }
+
+        [CascadingParameter] private Task<AuthenticationState> authenticationStateTask { get; set; }
+        
+        /// <summary>
+        /// Turns each question array and its two answer arrays into table rows. The rows pair up by
+        /// index: row i shows question i beside Student 1's answer i and Student 2's answer i. The
+        /// lists are only appended to and never cleared, so each call adds a further full set of
+        /// rows.
+        /// </summary>
+        private void EvalGen()
+        {
+
+            // The bound of 4 must equal the length of questionsPO, responsePO1 and responsePO2. A
+            // larger bound throws IndexOutOfRangeException. A smaller one silently drops the last
+            // questions.
+            for (int i = 0; i < 4; i++)
+            {
+                // A new object is made on each pass. Reusing one instance would put the same
+                // reference into the list four times, and every row would show the last question.
+                responsePO = new SPWA.DataAccess.Data.EvalAnswers();
+                responsePO.Questions = questionsPO[i];
+                responsePO.Student1 = responsePO1[i];
+                responsePO.Student2 = responsePO2[i];
+                responsesPO.Add(responsePO);
+            }
+
+            // The bound of 27 must equal the length of questionsSE, responseSE1 and responseSE2.
+            // If a question is added without matching answers in both arrays, this loop throws.
+            for (int i = 0; i < 27; i++)
+            {
+                // A fresh object is made on each pass for the same reason: each row needs its own
+                // instance.
+                responseSE = new SPWA.DataAccess.Data.EvalAnswers();
+                responseSE.Questions = questionsSE[i];
+                responseSE.Student1 = responseSE1[i];
+                responseSE.Student2 = responseSE2[i];
+                responsesSE.Add(responseSE);
+            }
+
+            // The bound of 37 must equal the length of questionsTM, responseTM1 and responseTM2.
+            // All four bounds need to change together with their arrays.
+            for (int i = 0; i < 37; i++)
+            {
+                // A fresh object is made on each pass so that each of the 37 rows keeps its own
+                // question and answers.
+                responseTM = new SPWA.DataAccess.Data.EvalAnswers();
+                responseTM.Questions = questionsTM[i];
+                responseTM.Student1 = responseTM1[i];
+                responseTM.Student2 = responseTM2[i];
+                responsesTM.Add(responseTM);
+            }
+
+        }
+        /// <summary>
+        /// Builds the three sample tables before the first await. Blazor renders once when this
+        /// method first yields, so calling EvalGen first means the tabs already have rows in that
+        /// first render. The project menu stays empty until the project lookup below finishes and
+        /// the component renders again.
+        /// </summary>
+        protected override async Task OnInitializedAsync()
+        {
+            // Keep this call ahead of the await. Moved below it, the first render would show three
+            // empty tables.
+            this.EvalGen();
+
+            // The page reads this cascaded task, so it relies on an authentication state provider,
+            // such as CascadingAuthenticationState, being above it in the tree. Without one the
+            // task is null and awaiting it throws.
+            var authState = await authenticationStateTask;
+            var user = authState.User;
+            // Projects and evaluations are both looked up by the Identity user name, so they match
+            // whatever the services store under that name. Assigning a new list here replaces the
+            // empty one, and the next render rebuilds the project menu items.
+            projects = await ProjectService.GetProjectAsync(user.Identity.Name);
+            // Until this await finishes, evaluations stays null. Any code that reads it earlier,
+            // for example during the first render, has to allow for that.
+            evaluations = await EvaluationServices.GetEvaluationAsync(user.Identity.Name);
+        }
+        public void ProjectClick(Microsoft.AspNetCore.Components.Web.MouseEventArgs e)
+        {
+            // OpenAsync starts opening the menu captured in ProjectList. This requires a render to
+            // have happened first, so that the reference is set.
+            this.ProjectList.OpenAsync();
+        }
+        public void SprintClick(Microsoft.AspNetCore.Components.Web.MouseEventArgs e)
+        {
+            // This opens the sprint menu captured in SprintList. The same render-first requirement
+            // applies as for ProjectList.
+            this.SprintList.OpenAsync();
+        }
+        public void testFunct()
+        {
+            // This writes to the server console, not the browser, because Blazor Server runs
+            // handlers on the server.
+            Console.WriteLine("CLicked matitemlist");
+        }
+
+    }
+}

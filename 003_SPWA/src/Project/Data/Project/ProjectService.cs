@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
+using SPWA.DataAccess.Data;
+
+namespace Project.Data.Project
+{
+    public class ProjectService
+    {
+        private readonly ProjectContext _context;
+
+        public ProjectService(ProjectContext context)
+        {
+            _context = context;
+        }
+
+        /// <summary>
+        /// Returns null when no project has the given id, because the placeholder assigned first is
+        /// always overwritten.
+        /// </summary>
+        public async Task<Project> GetSelectProjectAsync(int projectId)
+        {
+            var project = new Project{Title = "PROJECT NOT FOUND"};
+            string strCurrentUser = "";
+            // The query runs synchronously; Task.FromResult only wraps the finished result.
+            project = await Task.FromResult(_context.Project.FirstOrDefault(project => project.Id == projectId));
+            return await Task.FromResult(project);
+        }
+
+        /// <summary>
+        /// Both branches run the same query, so every caller gets every project whatever the
+        /// current user.
+        /// </summary>
+        public async Task<List<Project>> GetProjectAsync()
+        {
+            var colProject = new List<Project>();
+            string strCurrentUser = "";
+            if (strCurrentUser == "Admin@portal.example")
+            {
+                colProject = _context.Project.Select(project => project).ToList();
+                return await Task.FromResult(colProject);
+            }
+            else 
+            {
+                colProject = _context.Project.Select(project => project).ToList();
+                return await Task.FromResult(colProject); 
+            }
+        }
+        
+        /// <summary>
+        /// Saves right away, so the returned object carries the id the database generated.
+        /// </summary>
+        public Task<Project> CreateProjectAsync(Project objProject)
+        {
+            _context.Project.Add(objProject);
+            _context.SaveChanges();
+            return Task.FromResult(objProject);
+        }
+
+        /// <summary>
+        /// Copies only Title, Details, MaxStudents, IsActive, isLock and UserLockID; other changes
+        /// on the argument are not saved.
+        /// </summary>
+        public Task<bool> UpdateProjectAsync(Project objProject)
+        {
+            var isProject = _context.Project.Where(x => x.Id == objProject.Id).FirstOrDefault();
+
+            if (isProject != null)
+            {
+                isProject.Title = objProject.Title;
+                isProject.Details = objProject.Details;
+                isProject.MaxStudents = objProject.MaxStudents;
+                isProject.IsActive = objProject.IsActive;
+                isProject.isLock = objProject.isLock; 
+                isProject.UserLockID = objProject.UserLockID; 
+                _context.SaveChanges();
+            }
+            else
+            {
+                // Returns false when no row matches the id, and nothing is written.
+                return Task.FromResult(false);
+            }
+
+            return Task.FromResult(true);
+        }
+    }
+}
