@@ -10,7 +10,7 @@ namespace SPWA.Pages
         /// </summary>
         private List<Evaluation> evaluations;
         /// <summary>
-        /// Null until a sprint is chosen; SaveEval parses it with int.Parse.
+        /// Null until a sprint is chosen; SaveEval saves nothing while it is not a number.
         /// </summary>
         private string sprintSE;
     }

@@ -459,7 +459,7 @@ namespace SPWA.Pages
 
 
             // Only the listed fields are copied into a fresh entity. OwnerId is always the saving
-            // user, never a value from the form.
+            // user, never a value from the form, and a new project starts unlocked.
             if (objProject.Id == 0)
             {
                 //create a new project
@@ -469,6 +469,7 @@ namespace SPWA.Pages
                 objNewProject.MaxStudents = objProject.MaxStudents;
                 objNewProject.IsActive = objProject.IsActive;
                 objNewProject.OwnerId = user.Identity.Name;
+                objNewProject.isLock = false;
 
                 Project.Data.Project.Project blo = await Service.CreateProjectAsync(objNewProject);
             }
@@ -553,9 +554,11 @@ namespace SPWA.Pages
             var authState = await authenticationStateTask;
             var user = authState.User;
 
-            // Members is set to the applying user's name and then saved through the same update
-            // call.
-            objProject.Members = user.Identity.Name;
+            // Membership is the applying user's ProjectId (the key behind Project.Members), saved
+            // through UserManager; the project itself is then saved through the same update call.
+            var member = await _UserManager.FindByNameAsync(user.Identity.Name);
+            member.ProjectId = objProject.Id;
+            await _UserManager.UpdateAsync(member);
             bool blo = await Service.UpdateProjectAsync(objProject);
         }
 

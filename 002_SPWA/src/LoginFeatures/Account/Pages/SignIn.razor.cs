@@ -125,6 +125,10 @@ namespace SPWA.LoginFeatures.Account.Pages
 				}));
 				cardBuilder.CloseComponent();
 				cardBuilder.AddMarkupContent(71, "\r\n                ");
+				if (showSignInError)
+				{
+					cardBuilder.AddMarkupContent(128, "<p class=\"text-danger\" style=\"color:red\">Invalid email or password.</p>\r\n                ");
+				}
 			}));
 			builder.CloseComponent();
 			builder.AddMarkupContent(72, "\r\n                ");

@@ -32,10 +32,9 @@ namespace Project.Data.Project
         /// Both branches run the same query, so every caller gets every project whatever the
         /// current user.
         /// </summary>
-        public async Task<List<Project>> GetProjectAsync()
+        public async Task<List<Project>> GetProjectAsync(string strCurrentUser)
         {
             var colProject = new List<Project>();
-            string strCurrentUser = "";
             if (strCurrentUser == "Admin@portal.example")
             {
                 colProject = _context.Project.Select(project => project).ToList();

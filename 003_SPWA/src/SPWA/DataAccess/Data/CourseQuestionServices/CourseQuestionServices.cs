@@ -1,5 +1,4 @@
 using SPWA.DataAccess.Data.Models;
-using SPWA.DataAccess.Data.Services;
 using Microsoft.EntityFrameworkCore;
 using System.Collections.Generic;
 using System.Linq;

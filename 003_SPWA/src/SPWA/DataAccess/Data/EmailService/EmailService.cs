@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using SPWA.DataAccess.Data.Models;
-using SPWA.DataAccess.Data.Services;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
