@@ -1,5 +1,7 @@
 using System;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
@@ -20,6 +22,8 @@ using SPWA.DataAccess.Data.TemplateServices;
 using SPWA.DataAccess.Data.TermServices;
 
 var builder = WebApplication.CreateBuilder(args);
+// Serves the framework's and the MatBlazor library's files from the build output in every environment.
+builder.WebHost.UseStaticWebAssets();
 var services = builder.Services;
 
 // One SQLite file serves all three contexts; the connection string is read when a context is made.
@@ -44,6 +48,13 @@ services.AddAuthentication().AddGoogle("Google", options =>
     options.AuthorizationEndpoint = google["AuthorizationEndpoint"];
     options.TokenEndpoint = google["TokenEndpoint"];
     options.UserInformationEndpoint = google["UserInformationEndpoint"];
+    // A refusal at the sign-in service reaches GoogleLogin's callback as its remoteError.
+    options.Events.OnRemoteFailure = context =>
+    {
+        context.Response.Redirect("/GoogleLogin?handler=Callback&remoteError=" + Uri.EscapeDataString(context.Failure.Message));
+        context.HandleResponse();
+        return Task.CompletedTask;
+    };
 });
 
 services.AddScoped<ProjectService>();
@@ -69,7 +80,6 @@ using (var scope = app.Services.CreateScope())
     Program.CreateSchema(scope.ServiceProvider);
 }
 
-app.UseStaticFiles();
 app.UseRouting();
 app.UseAuthentication();
 app.UseAuthorization();
