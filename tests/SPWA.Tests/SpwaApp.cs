@@ -22,7 +22,7 @@ namespace SPWA.Tests
         {
             builder.UseSetting("ConnectionStrings:DefaultConnection", $"Data Source={database};Pooling=False");
             builder.ConfigureServices(services => services.PostConfigure<GoogleOptions>("Google",
-                options => options.BackchannelHttpHandler = SignInService.Server.CreateHandler()));
+                options => options.Backchannel = SignInService.CreateDefaultClient()));
         }
 
         /// <summary>A scope of the program's own services.</summary>
