@@ -5,6 +5,8 @@ using Microsoft.AspNetCore.Authentication.Google;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
+using Project.Data.Project;
+using SPWA.DataAccess.Data.EvaluationServices;
 
 namespace SPWA.Tests
 {
@@ -32,7 +34,11 @@ namespace SPWA.Tests
         public BunitContext Pages(string user = null, params string[] roles)
         {
             var context = new BunitContext();
-            context.Services.AddFallbackServiceProvider(Scope());
+            var scope = Scope();
+            context.Services.AddFallbackServiceProvider(scope);
+            // OwningComponentBase pages resolve their service in a scope of bUnit's own container.
+            context.Services.AddScoped(_ => scope.GetRequiredService<ProjectService>());
+            context.Services.AddScoped(_ => scope.GetRequiredService<EvaluationServices>());
             var authorization = context.AddAuthorization();
             if (user != null)
             {
