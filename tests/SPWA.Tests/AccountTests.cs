@@ -33,12 +33,13 @@ namespace SPWA.Tests
             return user;
         }
 
-        private static async Task<IRenderedComponent<SignIn>> SignIn(BunitContext pages, string password)
+        /// <summary>Fills the page's email and password fields and presses its form's button.</summary>
+        private static async Task<IRenderedComponent<TPage>> Submit<TPage>(BunitContext pages, string password) where TPage : IComponent
         {
-            var page = pages.Render<SignIn>();
+            var page = pages.Render<TPage>();
             await page.Find("input[type=text]").ChangeAsync(new ChangeEventArgs { Value = Email });
             await page.Find("input[type=password]").ChangeAsync(new ChangeEventArgs { Value = password });
-            await page.Find("button:contains('Login')").ClickAsync(new());
+            await page.Find("form button").ClickAsync(new());
             return page;
         }
 
@@ -47,11 +48,8 @@ namespace SPWA.Tests
         {
             using var app = new SpwaApp();
             using var pages = app.Pages();
-            var page = pages.Render<Register>();
 
-            await page.Find("input[type=text]").ChangeAsync(new ChangeEventArgs { Value = Email });
-            await page.Find("input[type=password]").ChangeAsync(new ChangeEventArgs { Value = Password });
-            await page.Find("button").ClickAsync(new());
+            await Submit<Register>(pages, Password);
 
             var users = app.Scope().GetRequiredService<UserManager<ApplicationUser>>();
             Assert.True(await users.CheckPasswordAsync(await users.FindByEmailAsync(Email), Password));
@@ -63,11 +61,8 @@ namespace SPWA.Tests
         {
             using var app = new SpwaApp();
             using var pages = app.Pages();
-            var page = pages.Render<Register>();
 
-            await page.Find("input[type=text]").ChangeAsync(new ChangeEventArgs { Value = Email });
-            await page.Find("input[type=password]").ChangeAsync(new ChangeEventArgs { Value = "weak" });
-            await page.Find("button").ClickAsync(new());
+            var page = await Submit<Register>(pages, "weak");
 
             Assert.Contains("Passwords must be at least 6 characters.", page.Markup);
             Assert.Null(await app.Scope().GetRequiredService<UserManager<ApplicationUser>>().FindByEmailAsync(Email));
@@ -83,7 +78,7 @@ namespace SPWA.Tests
                 new Project.Data.Project.Project { Title = "Locked", Details = "d", OwnerId = "o", isLock = true, UserLockID = Email });
             using var pages = app.Pages();
 
-            await SignIn(pages, Password);
+            await Submit<SignIn>(pages, Password);
             var target = pages.Services.GetRequiredService<NavigationManager>().Uri;
             Assert.StartsWith("http://localhost/account/signinactual?t=", target);
             var client = Browser(app);
@@ -103,7 +98,7 @@ namespace SPWA.Tests
             await CreateUser(app);
             using var pages = app.Pages();
 
-            var page = await SignIn(pages, "Wr0ng!Pass");
+            var page = await Submit<SignIn>(pages, "Wr0ng!Pass");
 
             Assert.Equal("http://localhost/", pages.Services.GetRequiredService<NavigationManager>().Uri);
             Assert.Contains("Invalid email or password.", page.Markup);
@@ -115,7 +110,7 @@ namespace SPWA.Tests
             using var app = new SpwaApp();
             await CreateUser(app);
             using var pages = app.Pages();
-            await SignIn(pages, Password);
+            await Submit<SignIn>(pages, Password);
             var target = pages.Services.GetRequiredService<NavigationManager>().Uri;
 
             var answer = await Browser(app).GetAsync(new Uri(target).PathAndQuery + "x");
