@@ -75,9 +75,12 @@ services.AddRazorPages(options => options.RootDirectory = "/");
 services.AddServerSideBlazor();
 
 var app = builder.Build();
+// MJContext's tables first (EnsureCreated acts only on an empty database), then Identity's
+// through ApplicationDbContext's migrations.
 using (var scope = app.Services.CreateScope())
 {
-    Program.CreateSchema(scope.ServiceProvider);
+    scope.ServiceProvider.GetRequiredService<MJContext>().Database.EnsureCreated();
+    scope.ServiceProvider.GetRequiredService<ApplicationDbContext>().Database.Migrate();
 }
 
 app.UseRouting();
@@ -88,16 +91,3 @@ app.MapRazorPages();
 app.MapBlazorHub();
 app.MapFallbackToPage("/Pages/_Host");
 app.Run();
-
-public partial class Program
-{
-    /// <summary>
-    /// MJContext's tables first (EnsureCreated acts only on an empty database), then Identity's
-    /// through ApplicationDbContext's migrations.
-    /// </summary>
-    public static void CreateSchema(IServiceProvider services)
-    {
-        services.GetRequiredService<MJContext>().Database.EnsureCreated();
-        services.GetRequiredService<ApplicationDbContext>().Database.Migrate();
-    }
-}
