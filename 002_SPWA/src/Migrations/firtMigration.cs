@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using SPWA.Data;
@@ -31,11 +32,7 @@ namespace SPWA.Migrations
 
         protected override void Down(MigrationBuilder migrationBuilder)
         {
-            foreach (var column in TextColumns)
-            {
-                migrationBuilder.DropColumn(column, "AspNetUsers");
-            }
-            foreach (var column in new[] { "Location", "authProject", "projectLockID", "CreatedAt", "UpdatedAt", "ProjectId", "TermId" })
+            foreach (var column in TextColumns.Concat(new[] { "Location", "authProject", "projectLockID", "CreatedAt", "UpdatedAt", "ProjectId", "TermId" }))
             {
                 migrationBuilder.DropColumn(column, "AspNetUsers");
             }
