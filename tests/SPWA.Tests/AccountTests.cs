@@ -92,11 +92,14 @@ namespace SPWA.Tests
         }
 
         [Fact]
-        public async Task Wrong_password_shows_the_error_and_goes_nowhere()
+        public async Task No_email_or_a_wrong_password_shows_the_error_and_goes_nowhere()
         {
             using var app = new SpwaApp();
             await CreateUser(app);
             using var pages = app.Pages();
+            var empty = pages.Render<SignIn>();
+            await empty.Find("form button").ClickAsync(new());
+            Assert.Contains("The Email field is required.", empty.Markup);
 
             var page = await Submit<SignIn>(pages, "Wr0ng!Pass");
 
@@ -160,15 +163,39 @@ namespace SPWA.Tests
         }
 
         [Fact]
-        public async Task A_cancelled_Google_sign_in_lands_on_the_Login_page_with_the_error()
+        public async Task A_cancelled_or_refused_Google_sign_in_lands_on_the_Login_page_with_the_error()
         {
             using var app = new SpwaApp();
 
             var answer = await GoogleSignIn(app, Browser(app), "", "cancel");
+            // A user name that Identity refuses creates no account and signs nobody in.
+            var refused = await GoogleSignIn(app, Browser(app), "o'neil@example.test");
 
             var page = await answer.Content.ReadAsStringAsync();
             Assert.Contains("Error from external provider", page);
             Assert.Contains("href=\"/Account/SignIn\"", page);
+            Assert.Contains("can only contain letters or digits.", await refused.Content.ReadAsStringAsync());
+            Assert.Empty(app.Scope().GetRequiredService<UserManager<ApplicationUser>>().Users);
+        }
+
+        [Fact]
+        public async Task Google_sign_in_links_an_existing_account_only_for_its_signed_in_owner()
+        {
+            using var app = new SpwaApp();
+            var user = await CreateUser(app);
+            var users = app.Scope().GetRequiredService<UserManager<ApplicationUser>>();
+
+            var stranger = await GoogleSignIn(app, Browser(app), Email);
+            Assert.Contains("An account with this email already exists.", await stranger.Content.ReadAsStringAsync());
+            Assert.Empty(await users.GetLoginsAsync(user));
+
+            using var pages = app.Pages();
+            await Submit<SignIn>(pages, Password);
+            var owner = Browser(app);
+            await owner.GetAsync(new Uri(pages.Services.GetRequiredService<NavigationManager>().Uri).PathAndQuery);
+            var linked = await GoogleSignIn(app, owner, Email);
+            Assert.Equal("/", linked.Headers.Location.OriginalString);
+            Assert.Equal("Google", Assert.Single(await users.GetLoginsAsync(user)).LoginProvider);
         }
     }
 }

@@ -67,16 +67,24 @@ namespace SPWA.Tests
             Assert.DoesNotContain("Missing input.", page.Markup);
         }
 
-        [Fact]
-        public async Task A_text_answer_that_is_not_a_number_is_flagged()
+        [Theory]
+        [InlineData(typeof(EvalSE))]
+        [InlineData(typeof(EvalTM))]
+        public async Task A_count_that_is_not_a_number_is_flagged_and_disables_submit_as_a_cleared_one_does(Type pageType)
         {
             using var app = new SpwaApp();
             using var pages = app.Pages("sam@example.test");
-            var page = pages.Render<EvalTM>();
+            var page = pages.Render(builder => { builder.OpenComponent(0, pageType); builder.CloseComponent(); });
+            await page.Find("select").ChangeAsync(new ChangeEventArgs { Value = "2" });
+            await AnswerAll(page);
+            bool SubmitDisabled() => page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT").HasAttribute("disabled");
+            Assert.False(SubmitDisabled());
 
             await page.Find(".mat-text-field input").ChangeAsync(new ChangeEventArgs { Value = "1.5" });
-
-            Assert.Single(page.FindAll("span"), span => span.TextContent == "Error. Must input a number.");
+            Assert.Single(page.FindAll("span"), span => span.TextContent.Trim() == "Error. Must input a number.");
+            Assert.True(SubmitDisabled());
+            await page.Find(".mat-text-field input").ChangeAsync(new ChangeEventArgs { Value = "" });
+            Assert.True(SubmitDisabled());
         }
 
         [Theory]
@@ -100,7 +108,8 @@ namespace SPWA.Tests
 
             Assert.Empty(Saved(app));
             Assert.Empty(unobserved);
-            Assert.Contains("All of the questions has been answered.", page.Markup);
+            Assert.Contains("There are unanswered questions.", page.Markup);
+            Assert.True(page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT").HasAttribute("disabled"));
         }
 
         [Fact]

@@ -57,13 +57,23 @@ namespace SPWA.Tests
             using var pages = app.Pages("admin@example.test", "Administrators");
             var page = pages.Render<Projects>();
 
+            // Edits closed with X stay off the card and out of the next update (the lock).
+            await Press(page, "Edit Project");
+            await Fill(page, "Rover", "Build a rover", "5");
+            await page.Find(".modal button.close").ClickAsync(new());
+            Assert.Contains("ROBOT", page.Find(".mat-card").TextContent);
+            await Press(page, "Lock Project");
+            await page.Find(".modal button.btn-primary").ClickAsync(new());
+            Assert.Equal(("Robot", true), (Stored(app).Title, Stored(app).isLock));
+
             await Press(page, "Edit Project");
             await Fill(page, "Rover", "Build a rover", "5");
             await page.Find("#isActive").ChangeAsync(new ChangeEventArgs { Value = true });
             await Press(page, "Save");
 
             var project = Stored(app);
-            Assert.Equal(("Rover", "Build a rover", 5, true), (project.Title, project.Details, project.MaxStudents, project.IsActive));
+            Assert.Equal(("Rover", "Build a rover", 5, true, true), (project.Title, project.Details, project.MaxStudents, project.IsActive, project.isLock));
+            Assert.Contains("ROVER", page.Find(".mat-card").TextContent);
         }
 
         [Fact]
@@ -108,8 +118,17 @@ namespace SPWA.Tests
         {
             using var app = new SpwaApp();
             var project = await Seed(app);
-            await app.Scope().GetRequiredService<UserManager<ApplicationUser>>().CreateAsync(
-                new ApplicationUser { UserName = "sam@example.test", Email = "sam@example.test" });
+            foreach (var name in new[] { "sam@example.test", "kim@example.test" })
+            {
+                await app.Scope().GetRequiredService<UserManager<ApplicationUser>>().CreateAsync(new ApplicationUser { UserName = name, Email = name });
+            }
+            // An earlier applicant stays a member.
+            using (var earlier = app.Pages("kim@example.test", "Students"))
+            {
+                var first = earlier.Render<Projects>();
+                await Press(first, "Read More");
+                await Press(first, "Apply");
+            }
             using var pages = app.Pages("sam@example.test", "Students");
             var page = pages.Render<Projects>();
 
@@ -117,8 +136,9 @@ namespace SPWA.Tests
             Assert.Contains("Build a robot", page.Find(".mat-dialog").TextContent);
             await Press(page, "Apply");
 
-            var student = await app.Scope().GetRequiredService<UserManager<ApplicationUser>>().FindByNameAsync("sam@example.test");
-            Assert.Equal(project.Id, student.ProjectId);
+            var users = app.Scope().GetRequiredService<UserManager<ApplicationUser>>();
+            Assert.Equal(project.Id, (await users.FindByNameAsync("sam@example.test")).ProjectId);
+            Assert.Equal(project.Id, (await users.FindByNameAsync("kim@example.test")).ProjectId);
             await Press(page, "Back");
             Assert.Empty(page.FindAll(".mat-dialog"));
         }

@@ -62,11 +62,15 @@ namespace SPWA.Tests
             new Evaluation { EvaluationID = 999 }, r => (r.EvalType, r.Sprint, r.QAnswers, r.StudentId));
 
         [Fact]
-        public Task EvaluationService_lists_creates_and_updates_the_answers() => Check<EvaluationService, Evaluation>(
-            (s, user) => s.GetEvaluationAsync(user), (s, r) => s.CreateEvaluationAsync(r), (s, r) => s.UpdateEvaluationAsync(r),
-            new Evaluation { EvalType = "PO", Sprint = 1, QAnswers = "1,2" },
-            r => new Evaluation { EvaluationID = r.EvaluationID, QAnswers = "3,4" },
-            new Evaluation { EvaluationID = 999 }, r => r.QAnswers);
+        public async Task EvaluationService_lists_the_users_own_and_creates_and_updates_the_answers()
+        {
+            await Service<EvaluationService>().CreateEvaluationAsync(new Evaluation { EvalType = "PO", Sprint = 1, QAnswers = "5,5", StudentId = "kim@example.test" });
+            await Check<EvaluationService, Evaluation>(
+                (s, user) => s.GetEvaluationAsync(user), (s, r) => s.CreateEvaluationAsync(r), (s, r) => s.UpdateEvaluationAsync(r),
+                new Evaluation { EvalType = "PO", Sprint = 1, QAnswers = "1,2", StudentId = "sam@example.test" },
+                r => new Evaluation { EvaluationID = r.EvaluationID, QAnswers = "3,4" },
+                new Evaluation { EvaluationID = 999 }, r => r.QAnswers);
+        }
 
         [Fact]
         public Task CourseService_lists_creates_and_updates() => Check<CourseService, Course>(
@@ -79,10 +83,14 @@ namespace SPWA.Tests
         public async Task CourseQuestionServices_lists_creates_and_updates()
         {
             var question = await Question();
+            foreach (var course in new[] { "CIS4910", "CIS4911" })
+            {
+                await Service<CourseService>().CreateCourseAsync(new Course { CourseID = course, CourseName = course });
+            }
             await Check<CourseQuestionServices, CourseQuestions>(
                 (s, user) => s.GetCourseQuestionAsync(user), (s, r) => s.CreateCourseQuestionsAsync(r), (s, r) => s.UpdateCourseQuestionsAsync(r),
-                new CourseQuestions { Display = 1, Value = 1, CourseID = 1, QuestionID = question },
-                r => new CourseQuestions { CourseQuestionsID = r.CourseQuestionsID, Display = 2, Value = 5, CourseID = 7, QuestionID = question },
+                new CourseQuestions { Display = 1, Value = 1, CourseID = "CIS4910", QuestionID = question },
+                r => new CourseQuestions { CourseQuestionsID = r.CourseQuestionsID, Display = 2, Value = 5, CourseID = "CIS4911", QuestionID = question },
                 new CourseQuestions { CourseQuestionsID = 999 }, r => (r.Display, r.Value, r.CourseID));
         }
 

@@ -63,7 +63,7 @@ namespace SPWA.Pages
         private string[] questionsSE = { "1: Hours worked",
                                          "2: Number of days with more than two hours of work",
                                          "3: Number of days with more than two hours of overlapping work time with one or more teammates",
-                                         "4: Are you happy with the frequency and quality of the feedback that you have received from your product owner during the sprint?",
+                                         "4: Daily Scrum Meetings - Number of days attending the meeting on time",
                                          "5: Daily Scrum Meetings - Number of days contributing to taking meeting minutes",
                                          "6: Daily Scrum Meetings - Number of days catching up with the status of the work by other team members",
                                          "7: Sprint Planning Meeting - Attended the meeting on time",
@@ -152,10 +152,11 @@ namespace SPWA.Pages
         private List<Evaluation> evaluations;
 
         /// <summary>
-        /// The MatMenu components below use this ForwardRef as their anchor. Whichever button is
+        /// The MatMenu components below use these ForwardRefs as their anchors. Whichever button is
         /// given RefBack is the element a menu with the matching TargetForwardRef attaches to.
         /// </summary>
         private ForwardRef buttonForwardRef = new ForwardRef();
+        private ForwardRef sprintForwardRef = new ForwardRef();
         /// <summary>
         /// This is assigned by a reference capture during rendering. It is null before the first
         /// render, so ProjectClick only works once the page has rendered.
@@ -223,11 +224,11 @@ namespace SPWA.Pages
                 __builder2.OpenComponent<global::MatBlazor.MatButton>(27);
                 __builder2.AddAttribute(28, "Label", "Sprint #");
                 __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(29, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(SprintClick))));
-                __builder2.AddAttribute(30, "RefBack", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.AddAttribute(30, "RefBack", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(sprintForwardRef));
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(31, "\r\n    ");
                 __builder2.OpenComponent<global::MatBlazor.MatMenu>(32);
-                __builder2.AddAttribute(33, "TargetForwardRef", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.AddAttribute(33, "TargetForwardRef", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(sprintForwardRef));
                 __builder2.AddAttribute(34, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
                     __builder3.AddMarkupContent(35, "\r\n        ");
                     __builder3.OpenComponent<global::MatBlazor.MatList>(36);

@@ -119,6 +119,8 @@ namespace SPWA.Pages
             // number error, while no selection shows "Missing input."
             RenderError(builder, sprintTM, true);
 
+            // Stays true while every typed count holds digits only.
+            var countsValid = true;
             for (var i = 0; i < tmAnswers.Length; i++)
             {
                 // Copied per iteration so the ValueChanged lambdas capture this question's index
@@ -138,6 +140,7 @@ namespace SPWA.Pages
                 if (numeric)
                 {
                     RenderTextField(builder, index);
+                    countsValid &= tmAnswers[index] != "" && (tmAnswers[index] == null || !numberPattern.IsMatch(tmAnswers[index]));
                 }
                 else
                 {
@@ -151,14 +154,9 @@ namespace SPWA.Pages
                 }
             }
 
-            // The check only counts non-null answers, so a text answer flagged as non-numeric
-            // still counts as answered here.
-            if (tmAnswers.Count(x => x != null) == tmAnswers.Length)
-            {
-                // Once every slot is filled the flag is never set back to true, so the button
-                // stays enabled even if an answer is later cleared.
-                disabledButton = false;
-            }
+            // SUBMIT needs every slot answered, every count a number and a sprint chosen; the flag
+            // is worked out on each render, so clearing an answer disables the button again.
+            disabledButton = !(tmAnswers.Count(x => x != null) == tmAnswers.Length && countsValid && Int32.TryParse(sprintTM, out _));
 
             // Sequence numbers from 500 up are kept apart from the per-question range so the diff
             // does not pair the button with question markup.
@@ -166,9 +164,9 @@ namespace SPWA.Pages
             builder.OpenComponent<MatButton>(501);
             builder.AddAttribute(502, "Raised", true);
             builder.AddAttribute(503, "Disabled", disabledButton);
-            // The returned task is discarded, so an exception from saving is not observed by the
-            // event handler.
-            builder.AddAttribute<MouseEventArgs>(504, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => { _ = validateQs(); }));
+            // The returned task is awaited by the event handler, so an exception from saving is
+            // not lost.
+            builder.AddAttribute<MouseEventArgs>(504, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => validateQs()));
             builder.AddAttribute(505, "ChildContent", (RenderFragment)(text => text.AddContent(506, "SUBMIT")));
             builder.CloseComponent();
             builder.CloseElement();
@@ -188,8 +186,8 @@ namespace SPWA.Pages
             builder.OpenComponent<MatTextField>(100);
             builder.AddAttribute(101, "Required", true);
             builder.AddAttribute(102, "Value", tmAnswers[index]);
-            // Writes the raw text, including an empty string; an empty value is then non-null,
-            // counts as answered and is not flagged.
+            // Writes the raw text, including an empty string; an empty value is then non-null and
+            // not flagged, but keeps SUBMIT disabled.
             builder.AddAttribute<string>(103, "ValueChanged", EventCallback.Factory.Create<string>(this, value => tmAnswers[index] = value));
             // MatTextField needs a ValueExpression alongside Value and ValueChanged, and it must
             // point at this exact array slot.
@@ -261,8 +259,8 @@ namespace SPWA.Pages
         {
             var user = (await authenticationStateTask).User;
 
-            // An empty or missing sprint selection fails to parse, and the evaluation is silently
-            // not saved.
+            // An empty or missing sprint selection fails to parse, and the evaluation is not saved;
+            // SUBMIT stays disabled until a sprint is chosen.
             if (!Int32.TryParse(sprintTM, out var sprint))
             {
                 return;

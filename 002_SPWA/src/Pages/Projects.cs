@@ -38,8 +38,8 @@ namespace SPWA.Pages
         ApplicationUser objUser = new ApplicationUser();
         bool lockPop = false;
         /// <summary>
-        /// Holds the project shown by whichever dialog is open. EditProject, ReadProject and
-        /// LockProject point it at the card's own instance, not a copy.
+        /// Holds the project shown by whichever dialog is open. ReadProject and LockProject point it
+        /// at the card's own instance; EditProject gives the form a copy.
         /// </summary>
         Project.Data.Project.Project objProject = new Project.Data.Project.Project();
         private bool ShowPopup = false;
@@ -482,13 +482,13 @@ namespace SPWA.Pages
         }
 
         /// <summary>
-        /// objProject is the card's own instance. Form edits therefore show on the card as soon as
-        /// each input changes, even before Save.
+        /// objProject is a copy of the fields UpdateProjectAsync saves, so the card keeps its values
+        /// until Save, and a form closed with X leaves nothing behind for a later update.
         /// </summary>
         void EditProject(Project.Data.Project.Project project)
         {
             System.Diagnostics.Debug.WriteLine("read value =" + ReadMorePopup.ToString());
-            objProject = project;
+            objProject = new Project.Data.Project.Project { Id = project.Id, Title = project.Title, Details = project.Details, MaxStudents = project.MaxStudents, IsActive = project.IsActive, isLock = project.isLock, UserLockID = project.UserLockID };
             ShowPopup = true;
         }
 

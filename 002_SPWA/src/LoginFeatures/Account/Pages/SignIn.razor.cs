@@ -101,7 +101,8 @@ namespace SPWA.LoginFeatures.Account.Pages
 					formBuilder.AddMarkupContent(55, "\r\n                                ");
 					formBuilder.OpenComponent<MatButton>(56);
 					formBuilder.AddAttribute(57, "class", "float-none");
-					formBuilder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(RegisterUser)));
+					// The button does not submit the form, so it runs the form's validation itself.
+					formBuilder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(async () => { if (context.Validate()) await RegisterUser(); })));
 					formBuilder.AddAttribute(59, "Raised", true);
 					formBuilder.AddAttribute(60, "ChildContent", (RenderFragment)(buttonBuilder =>
 					{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authentication;
@@ -98,7 +99,19 @@ namespace SPWA.LoginFeatures.Account.Pages.GoogleLogin
                 {
                     user = new ApplicationUser { UserName = info.Principal.FindFirstValue(ClaimTypes.Email), Email = info.Principal.FindFirstValue(ClaimTypes.Email) };
 
-                    await _userManager.CreateAsync(user);
+                    var created = await _userManager.CreateAsync(user);
+                    if (!created.Succeeded)
+                    {
+                        ErrorMessage = string.Join(" ", created.Errors.Select(error => error.Description));
+                        return RedirectToPage("./Login", new { ReturnUrl = returnUrl });
+                    }
+                }
+                // An account that already holds this email is linked only for its owner, who is
+                // signed in to it already.
+                else if (_userManager.GetUserId(User) != user.Id)
+                {
+                    ErrorMessage = "An account with this email already exists. Sign in to it with its password, then use this login again to link it.";
+                    return RedirectToPage("./Login", new { ReturnUrl = returnUrl });
                 }
 
 

@@ -46,6 +46,7 @@ namespace SPWA.DataAccess.Data.MJDbContext
             else
             {
                 lstEval = (from evaluation in this._context.Evaluation
+                           where evaluation.StudentId == strCurrentUser
                            select evaluation).ToList();
 
                 return Task.FromResult(lstEval);

@@ -13,7 +13,7 @@ namespace SPWA.DataAccess.Data.Models
         /// <summary>
         /// Foreign keys paired with the Course and Question navigations below.
         /// </summary>
-        public int CourseID { get; set; }
+        public string CourseID { get; set; }
         public int QuestionID { get; set; }
 
         public DateTime CreatedAt { get; set; }
