@@ -42,6 +42,9 @@ namespace SPWA.Tests
             return answers;
         }
 
+        private static IElement SubmitButton(IRenderedComponent<IComponent> page) =>
+            page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT");
+
         private static List<Evaluation> Saved(SpwaApp app) =>
             app.Scope().GetRequiredService<MJContext>().Evaluation.ToList();
 
@@ -58,7 +61,7 @@ namespace SPWA.Tests
 
             await page.Find("select").ChangeAsync(new ChangeEventArgs { Value = "2" });
             var answers = await AnswerAll(page);
-            await page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT").ClickAsync(new());
+            await SubmitButton(page).ClickAsync(new());
 
             var evaluation = Assert.Single(Saved(app));
             Assert.Equal(questions, answers.Count);
@@ -77,14 +80,13 @@ namespace SPWA.Tests
             var page = pages.Render(builder => { builder.OpenComponent(0, pageType); builder.CloseComponent(); });
             await page.Find("select").ChangeAsync(new ChangeEventArgs { Value = "2" });
             await AnswerAll(page);
-            bool SubmitDisabled() => page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT").HasAttribute("disabled");
-            Assert.False(SubmitDisabled());
+            Assert.False(SubmitButton(page).HasAttribute("disabled"));
 
             await page.Find(".mat-text-field input").ChangeAsync(new ChangeEventArgs { Value = "1.5" });
             Assert.Single(page.FindAll("span"), span => span.TextContent.Trim() == "Error. Must input a number.");
-            Assert.True(SubmitDisabled());
+            Assert.True(SubmitButton(page).HasAttribute("disabled"));
             await page.Find(".mat-text-field input").ChangeAsync(new ChangeEventArgs { Value = "" });
-            Assert.True(SubmitDisabled());
+            Assert.True(SubmitButton(page).HasAttribute("disabled"));
         }
 
         [Theory]
@@ -101,7 +103,7 @@ namespace SPWA.Tests
             EventHandler<UnobservedTaskExceptionEventArgs> collect = (_, e) => unobserved.Add(e.Exception);
             TaskScheduler.UnobservedTaskException += collect;
 
-            await page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT").ClickAsync(new());
+            await SubmitButton(page).ClickAsync(new());
             GC.Collect();
             GC.WaitForPendingFinalizers();
             TaskScheduler.UnobservedTaskException -= collect;
@@ -109,7 +111,7 @@ namespace SPWA.Tests
             Assert.Empty(Saved(app));
             Assert.Empty(unobserved);
             Assert.Contains("There are unanswered questions.", page.Markup);
-            Assert.True(page.FindAll("button").Single(button => button.TextContent.Trim() == "SUBMIT").HasAttribute("disabled"));
+            Assert.True(SubmitButton(page).HasAttribute("disabled"));
         }
 
         [Fact]
