@@ -58,7 +58,7 @@ namespace SPWA.Pages
 
         /// <summary>
         /// Self-evaluation questions. This array, responseSE1 and responseSE2 must all hold 27
-        /// entries, because EvalGen walks them with a fixed bound.
+        /// entries, because EvalGen walks them by this array's length.
         /// </summary>
         private string[] questionsSE = { "1: Hours worked",
                                          "2: Number of days with more than two hours of work",
@@ -98,8 +98,8 @@ namespace SPWA.Pages
                                         "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "Yes", "1", "1"};
 
         /// <summary>
-        /// Teammate questions. This array, responseTM1 and responseTM2 must all hold 37 entries to
-        /// match the loop bound in EvalGen.
+        /// Teammate questions. This array, responseTM1 and responseTM2 must all hold 37 entries,
+        /// because EvalGen walks them by this array's length.
         /// </summary>
         private string[] questionsTM = { "1: Total hours of working together on the same problem (not including ceremonial meeting times spent together)?",
                                          "2: Number of days being in touch with you?",
@@ -449,10 +449,9 @@ namespace SPWA.Pages
         private void EvalGen()
         {
 
-            // The bound of 4 must equal the length of questionsPO, responsePO1 and responsePO2. A
-            // larger bound throws IndexOutOfRangeException. A smaller one silently drops the last
-            // questions.
-            for (int i = 0; i < 4; i++)
+            // responsePO1 and responsePO2 must be as long as questionsPO. A shorter one throws
+            // IndexOutOfRangeException.
+            for (int i = 0; i < questionsPO.Length; i++)
             {
                 // A new object is made on each pass. Reusing one instance would put the same
                 // reference into the list four times, and every row would show the last question.
@@ -463,9 +462,9 @@ namespace SPWA.Pages
                 responsesPO.Add(responsePO);
             }
 
-            // The bound of 27 must equal the length of questionsSE, responseSE1 and responseSE2.
-            // If a question is added without matching answers in both arrays, this loop throws.
-            for (int i = 0; i < 27; i++)
+            // If a question is added to questionsSE without matching answers in both arrays, this
+            // loop throws.
+            for (int i = 0; i < questionsSE.Length; i++)
             {
                 // A fresh object is made on each pass for the same reason: each row needs its own
                 // instance.
@@ -476,9 +475,8 @@ namespace SPWA.Pages
                 responsesSE.Add(responseSE);
             }
 
-            // The bound of 37 must equal the length of questionsTM, responseTM1 and responseTM2.
-            // All four bounds need to change together with their arrays.
-            for (int i = 0; i < 37; i++)
+            // responseTM1 and responseTM2 must change together with questionsTM.
+            for (int i = 0; i < questionsTM.Length; i++)
             {
                 // A fresh object is made on each pass so that each of the 37 rows keeps its own
                 // question and answers.

@@ -34,7 +34,7 @@ namespace SPWA.Pages
         /// One slot per entry in questions, in the same order; a slot stays null until the user
         /// answers it, and null is what marks a question as unanswered.
         /// </summary>
-        private string[] tmAnswers = new string[37];
+        private string[] tmAnswers = new string[questions.Length];
 
         [CascadingParameter]
         private Task<AuthenticationState> authenticationStateTask { get; set; }

@@ -34,8 +34,8 @@ namespace SP_VIP.Pages
             }
             Console.WriteLine("validCount: {0}", valCount);
             
-            // 5 = four questions + sprint; the blank sprint option fails TryParse.
-            if(valCount == 5){
+            // The four questions plus the sprint; the blank sprint option fails TryParse.
+            if(valCount == poAnswers.Length + 1){
                 isValid = true;
             }else{
                 isValid = false;

@@ -16,10 +16,10 @@ namespace SP_VIP.Pages
 
         private string strSprint;
         /// <summary>
-        /// The size must equal questions.Length (27), because each question reads and writes the
-        /// slot at its own index.
+        /// One slot per question, because each question reads and writes the slot at its own
+        /// index.
         /// </summary>
-        private string[] strAnswers = new string[27];
+        private string[] strAnswers = new string[questions.Length];
         int valSprint;
 
         private static readonly string[] questions = {
@@ -174,9 +174,8 @@ namespace SP_VIP.Pages
 
            Console.WriteLine("validCount: {0}", validCount);
 
-           // The target of 28 is the 27 entries of strAnswers plus one for a sprint number that
-           // parses. It has to change if questions are added or removed.
-           if (validCount == 28)
+           // The target is every entry of strAnswers plus one for a sprint number that parses.
+           if (validCount == strAnswers.Length + 1)
                isValid = true;
            else
                isValid = false;

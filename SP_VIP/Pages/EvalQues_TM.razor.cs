@@ -16,10 +16,10 @@ namespace SP_VIP.Pages
     private bool isValid;
     private string strSprint;
     /// <summary>
-    /// Holds one answer per entry in questions (37), indexed the same way; null until the user
+    /// Holds one answer per entry in questions, indexed the same way; null until the user
     /// answers, and both null and "" count as unanswered in validateQs.
     /// </summary>
-    private string[] tmAnswers = new string[37];
+    private string[] tmAnswers = new string[questions.Length];
     private int valSprint;
 
     private static readonly string[] questions =
