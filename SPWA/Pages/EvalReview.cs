@@ -178,12 +178,12 @@ namespace SPWA.Pages
                 __builder2.AddMarkupContent(3, "\r\n    ");
                 __builder2.OpenComponent<global::MatBlazor.MatButton>(4);
                 __builder2.AddAttribute(5, "Label", "Project Name");
-                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(6, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(ProjectClick))));
-                __builder2.AddAttribute(7, "RefBack", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(6, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ProjectClick));
+                __builder2.AddAttribute(7, "RefBack", buttonForwardRef);
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(8, "\r\n    ");
                 __builder2.OpenComponent<global::MatBlazor.MatMenu>(9);
-                __builder2.AddAttribute(10, "TargetForwardRef", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(buttonForwardRef));
+                __builder2.AddAttribute(10, "TargetForwardRef", buttonForwardRef);
                 __builder2.AddAttribute(11, "Style", "font-family:\'Nunito\';font-size:x-large");
                 __builder2.AddAttribute(12, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
                     __builder3.AddMarkupContent(13, "\r\n        ");
@@ -198,7 +198,7 @@ namespace SPWA.Pages
                             __builder4.OpenComponent<global::MatBlazor.MatListItem>(18);
                             // Every project item is wired to the same handler with no argument, so
                             // the handler cannot tell which project was clicked.
-                            __builder4.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(19, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(testFunct))));
+                            __builder4.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(19, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, testFunct));
                             __builder4.AddAttribute(20, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
                                 __builder5.AddContent(21, project.Title);
                             }
@@ -223,12 +223,12 @@ namespace SPWA.Pages
                 __builder2.AddMarkupContent(26, "\r\n    ");
                 __builder2.OpenComponent<global::MatBlazor.MatButton>(27);
                 __builder2.AddAttribute(28, "Label", "Sprint #");
-                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(29, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(SprintClick))));
-                __builder2.AddAttribute(30, "RefBack", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(sprintForwardRef));
+                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(29, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, SprintClick));
+                __builder2.AddAttribute(30, "RefBack", sprintForwardRef);
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(31, "\r\n    ");
                 __builder2.OpenComponent<global::MatBlazor.MatMenu>(32);
-                __builder2.AddAttribute(33, "TargetForwardRef", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MatBlazor.ForwardRef>(sprintForwardRef));
+                __builder2.AddAttribute(33, "TargetForwardRef", sprintForwardRef);
                 __builder2.AddAttribute(34, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
                     __builder3.AddMarkupContent(35, "\r\n        ");
                     __builder3.OpenComponent<global::MatBlazor.MatList>(36);

@@ -274,7 +274,7 @@ namespace SPWA.Pages
             objNewEval.QAnswers = answers.QAnswers;
             // Keyed by the signed-in user's name; the rated teammate is not stored on the record.
             objNewEval.StudentId = user.Identity.Name;
-            var result = await Service.CreateEvaluationAsync(objNewEval);
+            await Service.CreateEvaluationAsync(objNewEval);
 
             evaluations = await Service.GetEvaluationAsync(user.Identity.Name);
         }

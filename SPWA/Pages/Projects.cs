@@ -421,7 +421,7 @@ namespace SPWA.Pages
             var authState = await authenticationStateTask;
             var user = authState.User;
 
-            projects = await Service.GetProjectAsync(user.Identity.Name); ;
+            projects = await Service.GetProjectAsync(user.Identity.Name);
             CurrentUser = (await authenticationStateTask).User;
         }
 
@@ -471,11 +471,11 @@ namespace SPWA.Pages
                 objNewProject.OwnerId = user.Identity.Name;
                 objNewProject.isLock = false;
 
-                Project.Data.Project.Project blo = await Service.CreateProjectAsync(objNewProject);
+                await Service.CreateProjectAsync(objNewProject);
             }
             else
             {
-                bool blo = await Service.UpdateProjectAsync(objProject);
+                await Service.UpdateProjectAsync(objProject);
             }
             // Reloading after the save brings in new projects and any values the service set.
             projects = await Service.GetProjectAsync(user.Identity.Name);
@@ -527,7 +527,7 @@ namespace SPWA.Pages
             objProject.isLock = true;
 
             // The dialog closes only after the update call returns.
-            bool blo = await Service.UpdateProjectAsync(objProject);
+            await Service.UpdateProjectAsync(objProject);
             lockPop = false;
 
 
@@ -541,7 +541,7 @@ namespace SPWA.Pages
             objProject.UserLockID = "";
             objProject.isLock = false;
             System.Diagnostics.Debug.WriteLine("In Realese Project isLock value =" + objProject.isLock.ToString());
-            bool blo = await Service.UpdateProjectAsync(objProject);
+            await Service.UpdateProjectAsync(objProject);
             lockPop = false;
 
         }
@@ -559,7 +559,7 @@ namespace SPWA.Pages
             var member = await _UserManager.FindByNameAsync(user.Identity.Name);
             member.ProjectId = objProject.Id;
             await _UserManager.UpdateAsync(member);
-            bool blo = await Service.UpdateProjectAsync(objProject);
+            await Service.UpdateProjectAsync(objProject);
         }
 
     }

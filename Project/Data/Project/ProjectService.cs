@@ -16,15 +16,12 @@ namespace Project.Data.Project
         }
 
         /// <summary>
-        /// Returns null when no project has the given id, because the placeholder assigned first is
-        /// always overwritten.
+        /// Returns null when no project has the given id.
         /// </summary>
         public async Task<Project> GetSelectProjectAsync(int projectId)
         {
-            var project = new Project{Title = "PROJECT NOT FOUND"};
-            string strCurrentUser = "";
             // The query runs synchronously; Task.FromResult only wraps the finished result.
-            project = await Task.FromResult(_context.Project.FirstOrDefault(project => project.Id == projectId));
+            var project = await Task.FromResult(_context.Project.FirstOrDefault(project => project.Id == projectId));
             return await Task.FromResult(project);
         }
 

@@ -51,7 +51,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 				cardBuilder.AddMarkupContent(12, "<div class=\"logo\">\r\n                        <img src=\"~/Images/VELDEZO_VIP.png\" style=\"width:100px;\"><br>VELDEZO Senior Web App\r\n                        <br>\r\n                        <h4>Sign in</h4>\r\n\r\n                    </div>\r\n                    ");
 				cardBuilder.OpenComponent<EditForm>(13);
 				cardBuilder.AddAttribute(14, "Model", signInModel);
-				cardBuilder.AddAttribute(15, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(RegisterUser)));
+				cardBuilder.AddAttribute(15, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, RegisterUser));
 				cardBuilder.AddAttribute(16, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
 				{
 					formBuilder.AddMarkupContent(17, "\r\n                        ");
@@ -73,7 +73,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 					formBuilder.AddAttribute(31, "FullWidth", true);
 					formBuilder.AddAttribute(32, "Required", true);
 					formBuilder.AddAttribute(33, "Value", signInModel.Email);
-					formBuilder.AddAttribute(34, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => signInModel.Email = value)));
+					formBuilder.AddAttribute(34, "ValueChanged", EventCallback.Factory.Create<string>(this, value => signInModel.Email = value));
 					formBuilder.AddAttribute(35, "ValueExpression", (Expression<Func<string>>)(() => signInModel.Email));
 					formBuilder.CloseComponent();
 					formBuilder.AddMarkupContent(36, "\r\n                            ");
@@ -90,7 +90,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 					formBuilder.AddAttribute(46, "Required", true);
 					formBuilder.AddAttribute(47, "Type", "password");
 					formBuilder.AddAttribute(48, "Value", signInModel.Password);
-					formBuilder.AddAttribute(49, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => signInModel.Password = value)));
+					formBuilder.AddAttribute(49, "ValueChanged", EventCallback.Factory.Create<string>(this, value => signInModel.Password = value));
 					formBuilder.AddAttribute(50, "ValueExpression", (Expression<Func<string>>)(() => signInModel.Password));
 					formBuilder.CloseComponent();
 					formBuilder.AddMarkupContent(51, "\r\n                            ");
@@ -102,7 +102,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 					formBuilder.OpenComponent<MatButton>(56);
 					formBuilder.AddAttribute(57, "class", "float-none");
 					// The button does not submit the form, so it runs the form's validation itself.
-					formBuilder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(async () => { if (context.Validate()) await RegisterUser(); })));
+					formBuilder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () => { if (context.Validate()) await RegisterUser(); }));
 					formBuilder.AddAttribute(59, "Raised", true);
 					formBuilder.AddAttribute(60, "ChildContent", (RenderFragment)(buttonBuilder =>
 					{

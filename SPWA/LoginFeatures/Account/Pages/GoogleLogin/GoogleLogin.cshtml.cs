@@ -49,8 +49,6 @@ namespace SPWA.LoginFeatures.Account.Pages.GoogleLogin
 
             var provider = "Google";
 
-            var authenticationProperties = new AuthenticationProperties { RedirectUri = Url.Page("./GoogleLogin", "Callback", new { returnUrl }) };
-
             var redirectUrl = Url.Page("./GoogleLogin", "Callback", new { returnUrl });
 
             var properties = _signInManager.ConfigureExternalAuthenticationProperties(provider, redirectUrl);
@@ -97,7 +95,7 @@ namespace SPWA.LoginFeatures.Account.Pages.GoogleLogin
                 var user = await _userManager.FindByEmailAsync(email);
                 if (user == null)
                 {
-                    user = new ApplicationUser { UserName = info.Principal.FindFirstValue(ClaimTypes.Email), Email = info.Principal.FindFirstValue(ClaimTypes.Email) };
+                    user = new ApplicationUser { UserName = email, Email = email };
 
                     var created = await _userManager.CreateAsync(user);
                     if (!created.Succeeded)
