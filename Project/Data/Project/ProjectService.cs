@@ -60,16 +60,16 @@ namespace Project.Data.Project
         /// </summary>
         public Task<bool> UpdateProjectAsync(Project objProject)
         {
-            var isProject = _context.Project.Where(x => x.Id == objProject.Id).FirstOrDefault();
+            var existingProject = _context.Project.Where(x => x.Id == objProject.Id).FirstOrDefault();
 
-            if (isProject != null)
+            if (existingProject != null)
             {
-                isProject.Title = objProject.Title;
-                isProject.Details = objProject.Details;
-                isProject.MaxStudents = objProject.MaxStudents;
-                isProject.IsActive = objProject.IsActive;
-                isProject.isLock = objProject.isLock; 
-                isProject.UserLockID = objProject.UserLockID; 
+                existingProject.Title = objProject.Title;
+                existingProject.Details = objProject.Details;
+                existingProject.MaxStudents = objProject.MaxStudents;
+                existingProject.IsActive = objProject.IsActive;
+                existingProject.isLock = objProject.isLock; 
+                existingProject.UserLockID = objProject.UserLockID; 
                 _context.SaveChanges();
             }
             else

@@ -47,16 +47,16 @@ namespace SPWA.DataAccess.Data.CourseQuestionServices
         /// </summary>
         public Task<bool> UpdateCourseQuestionsAsync(CourseQuestions objCourseQuestions)
         {
-            CourseQuestions bd = _context.CourseQuestions
+            CourseQuestions existingCourseQuestions = _context.CourseQuestions
                     .Where(x => x.CourseQuestionsID == objCourseQuestions.CourseQuestionsID)
                     .FirstOrDefault();
 
-            if (bd != null)
+            if (existingCourseQuestions != null)
             {
-                bd.Display = objCourseQuestions.Display;
-                bd.Value = objCourseQuestions.Value;
-                bd.CourseID = objCourseQuestions.CourseID;
-                bd.QuestionID = objCourseQuestions.QuestionID;
+                existingCourseQuestions.Display = objCourseQuestions.Display;
+                existingCourseQuestions.Value = objCourseQuestions.Value;
+                existingCourseQuestions.CourseID = objCourseQuestions.CourseID;
+                existingCourseQuestions.QuestionID = objCourseQuestions.QuestionID;
 
                 _context.SaveChanges();
             }

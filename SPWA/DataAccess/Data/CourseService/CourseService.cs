@@ -46,15 +46,15 @@ namespace SPWA.DataAccess.Data.CourseService
         /// </summary>
         public Task<bool> UpdateCourseAsync(Course objCourse)
         {
-            Course bd = _context.Course
+            Course existingCourse = _context.Course
                     .Where(x => x.CourseID == objCourse.CourseID)
                     .FirstOrDefault();
 
-            if (bd != null)
+            if (existingCourse != null)
             {
-                bd.CourseName = objCourse.CourseName;
-                bd.CourseID = objCourse.CourseID;
-                bd.Active = objCourse.Active;
+                existingCourse.CourseName = objCourse.CourseName;
+                existingCourse.CourseID = objCourse.CourseID;
+                existingCourse.Active = objCourse.Active;
 
                 _context.SaveChanges();
             }

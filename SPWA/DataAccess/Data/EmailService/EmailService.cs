@@ -46,16 +46,16 @@ namespace SPWA.DataAccess.Data.EmailService
         /// </summary>
         public Task<bool> UpdateEmailAsync(Email objEmail)
         {
-            Email bd = _context.Email
+            Email existingEmail = _context.Email
                     .Where(x => x.EmailID == objEmail.EmailID)
                     .FirstOrDefault();
 
-            if (bd != null)
+            if (existingEmail != null)
             {
-                bd.Address = objEmail.Address;
-                bd.TermID = objEmail.TermID;
-                bd.UserId = objEmail.UserId;
-                bd.TemplateID = objEmail.TemplateID;
+                existingEmail.Address = objEmail.Address;
+                existingEmail.TermID = objEmail.TermID;
+                existingEmail.UserId = objEmail.UserId;
+                existingEmail.TemplateID = objEmail.TemplateID;
 
                 _context.SaveChanges();
             }

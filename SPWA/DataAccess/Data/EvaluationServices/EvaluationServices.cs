@@ -47,16 +47,16 @@ namespace SPWA.DataAccess.Data.EvaluationServices
         /// </summary>
         public Task<bool> UpdateEvaluationAsync(Evaluation objEvaluation)
         {
-            Evaluation bd = _context.Evaluation
+            Evaluation existingEvaluation = _context.Evaluation
                     .Where(x => x.EvaluationID == objEvaluation.EvaluationID)
                     .FirstOrDefault();
 
-            if (bd != null)
+            if (existingEvaluation != null)
             {
-                bd.EvalType = objEvaluation.EvalType;
-                bd.Sprint = objEvaluation.Sprint;
-                bd.StudentId = objEvaluation.StudentId;
-                bd.QAnswers = objEvaluation.QAnswers;
+                existingEvaluation.EvalType = objEvaluation.EvalType;
+                existingEvaluation.Sprint = objEvaluation.Sprint;
+                existingEvaluation.StudentId = objEvaluation.StudentId;
+                existingEvaluation.QAnswers = objEvaluation.QAnswers;
 
                 _context.SaveChanges();
             }

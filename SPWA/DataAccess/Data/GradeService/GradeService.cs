@@ -36,16 +36,16 @@ namespace SPWA.DataAccess.Data.GradeService {
         {
             // Looks up by GradeID; the student, judge and question links below can be repointed in
             // the same update.
-            var isGrade = _context.Grade.Where(x => x.GradeID == objGrade.GradeID).FirstOrDefault();
-            if(isGrade != null)
+            var existingGrade = _context.Grade.Where(x => x.GradeID == objGrade.GradeID).FirstOrDefault();
+            if(existingGrade != null)
             {
                 // Copies value, Comment, State and the StudentID, JudgeID and QuestionID links.
-                isGrade.value = objGrade.value;
-                isGrade.Comment = objGrade.Comment;
-                isGrade.State = objGrade.State;
-                isGrade.StudentID = objGrade.StudentID;
-                isGrade.JudgeID = objGrade.JudgeID;
-                isGrade.QuestionID = objGrade.QuestionID;
+                existingGrade.value = objGrade.value;
+                existingGrade.Comment = objGrade.Comment;
+                existingGrade.State = objGrade.State;
+                existingGrade.StudentID = objGrade.StudentID;
+                existingGrade.JudgeID = objGrade.JudgeID;
+                existingGrade.QuestionID = objGrade.QuestionID;
                 _context.SaveChanges();
             }
             else

@@ -36,15 +36,15 @@ namespace SPWA.DataAccess.Data.PlaceholderServices {
         {
             // Matching is by PlaceholderID only, so changing Code or TermID still updates the same
             // row.
-            var isPlaceholder = _context.Placeholder.Where(x => x.PlaceholderID == objPlaceholder.PlaceholderID).FirstOrDefault();
-            if(isPlaceholder != null)
+            var existingPlaceholder = _context.Placeholder.Where(x => x.PlaceholderID == objPlaceholder.PlaceholderID).FirstOrDefault();
+            if(existingPlaceholder != null)
             {
                 // Code, text, Value and TermID are copied; TermID can move a placeholder to
                 // another term.
-                isPlaceholder.Code = objPlaceholder.Code;
-                isPlaceholder.text = objPlaceholder.text;
-                isPlaceholder.Value = objPlaceholder.Value;
-                isPlaceholder.TermID = objPlaceholder.TermID;
+                existingPlaceholder.Code = objPlaceholder.Code;
+                existingPlaceholder.text = objPlaceholder.text;
+                existingPlaceholder.Value = objPlaceholder.Value;
+                existingPlaceholder.TermID = objPlaceholder.TermID;
                 _context.SaveChanges();
             }
             else

@@ -36,15 +36,15 @@ namespace SPWA.DataAccess.Data.QuestionServices {
         {
             // The tracked row is changed field by field, so the object passed in is never attached
             // to the context.
-            var isQues = _context.Question.Where(x => x.QuestionID == objQuestion.QuestionID).FirstOrDefault(); 
-            if(isQues != null)
+            var existingQuestion = _context.Question.Where(x => x.QuestionID == objQuestion.QuestionID).FirstOrDefault(); 
+            if(existingQuestion != null)
             {
                 // Only value, text, Default and display are copied; any other field keeps its
                 // stored value.
-                isQues.value = objQuestion.value;
-                isQues.text = objQuestion.text;
-                isQues.Default = objQuestion.Default;
-                isQues.display = objQuestion.display;
+                existingQuestion.value = objQuestion.value;
+                existingQuestion.text = objQuestion.text;
+                existingQuestion.Default = objQuestion.Default;
+                existingQuestion.display = objQuestion.display;
                 _context.SaveChanges();
             }
             else

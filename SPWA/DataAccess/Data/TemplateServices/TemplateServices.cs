@@ -37,13 +37,13 @@ namespace SPWA.DataAccess.Data.TemplateServices {
         {
             // Looks the existing row up by TemplateID and edits the tracked copy, not the object
             // passed in.
-            var isTem = _context.Template.Where(x => x.TemplateID == objTemplate.TemplateID).FirstOrDefault();
-            if(isTem != null)
+            var existingTemplate = _context.Template.Where(x => x.TemplateID == objTemplate.TemplateID).FirstOrDefault();
+            if(existingTemplate != null)
             {
                 // Only Name, Subject and Body are written back.
-                isTem.Name = objTemplate.Name;
-                isTem.Subject = objTemplate.Subject;
-                isTem.Body = objTemplate.Body;
+                existingTemplate.Name = objTemplate.Name;
+                existingTemplate.Subject = objTemplate.Subject;
+                existingTemplate.Body = objTemplate.Body;
                 _context.SaveChanges();
             }
             else

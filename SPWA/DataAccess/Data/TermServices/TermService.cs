@@ -35,14 +35,14 @@ namespace SPWA.DataAccess.Data.TermServices {
         public Task<bool> UpdateTermAsync(Term objTerm)
         {
             // Matches on TermID; FirstOrDefault takes the first row if more than one share the id.
-            var isTerm = _context.Term.Where(x => x.TermID == objTerm.TermID).FirstOrDefault();
-            if(isTerm != null)
+            var existingTerm = _context.Term.Where(x => x.TermID == objTerm.TermID).FirstOrDefault();
+            if(existingTerm != null)
             {
                 // Only Name, StudentPerJudge, Location and MapUrl are copied.
-                isTerm.Name = objTerm.Name;
-                isTerm.StudentPerJudge = objTerm.StudentPerJudge;
-                isTerm.Location = objTerm.Location;
-                isTerm.MapUrl = objTerm.MapUrl;
+                existingTerm.Name = objTerm.Name;
+                existingTerm.StudentPerJudge = objTerm.StudentPerJudge;
+                existingTerm.Location = objTerm.Location;
+                existingTerm.MapUrl = objTerm.MapUrl;
                 _context.SaveChanges();
             }
             else
