@@ -198,7 +198,7 @@ namespace SPWA.Pages
                             __builder4.OpenComponent<global::MatBlazor.MatListItem>(18);
                             // Every project item is wired to the same handler with no argument, so
                             // the handler cannot tell which project was clicked.
-                            __builder4.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(19, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, testFunct));
+                            __builder4.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(19, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ProjectItemClick));
                             __builder4.AddAttribute(20, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
                                 __builder5.AddContent(21, project.Title);
                             }
@@ -525,7 +525,7 @@ namespace SPWA.Pages
             // applies as for ProjectList.
             this.SprintList.OpenAsync();
         }
-        public void testFunct()
+        public void ProjectItemClick()
         {
             // This writes to the server console, not the browser, because Blazor Server runs
             // handlers on the server.

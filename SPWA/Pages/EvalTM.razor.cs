@@ -166,7 +166,7 @@ namespace SPWA.Pages
             builder.AddAttribute(503, "Disabled", disabledButton);
             // The returned task is awaited by the event handler, so an exception from saving is
             // not lost.
-            builder.AddAttribute<MouseEventArgs>(504, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => validateQs()));
+            builder.AddAttribute<MouseEventArgs>(504, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => SubmitAnswers()));
             builder.AddAttribute(505, "ChildContent", (RenderFragment)(text => text.AddContent(506, "SUBMIT")));
             builder.CloseComponent();
             builder.CloseElement();
@@ -245,7 +245,7 @@ namespace SPWA.Pages
                     Expression.Constant(index)));
         }
 
-        private async Task validateQs() 
+        private async Task SubmitAnswers() 
         {
             Console.WriteLine("[{0}]", string.Join(", ", tmAnswers));
 

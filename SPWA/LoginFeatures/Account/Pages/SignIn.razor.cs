@@ -51,7 +51,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 				cardBuilder.AddMarkupContent(12, "<div class=\"logo\">\r\n                        <img src=\"~/Images/VELDEZO_VIP.png\" style=\"width:100px;\"><br>VELDEZO Senior Web App\r\n                        <br>\r\n                        <h4>Sign in</h4>\r\n\r\n                    </div>\r\n                    ");
 				cardBuilder.OpenComponent<EditForm>(13);
 				cardBuilder.AddAttribute(14, "Model", signInModel);
-				cardBuilder.AddAttribute(15, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, RegisterUser));
+				cardBuilder.AddAttribute(15, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SignInUser));
 				cardBuilder.AddAttribute(16, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
 				{
 					formBuilder.AddMarkupContent(17, "\r\n                        ");
@@ -102,7 +102,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 					formBuilder.OpenComponent<MatButton>(56);
 					formBuilder.AddAttribute(57, "class", "float-none");
 					// The button does not submit the form, so it runs the form's validation itself.
-					formBuilder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () => { if (context.Validate()) await RegisterUser(); }));
+					formBuilder.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () => { if (context.Validate()) await SignInUser(); }));
 					formBuilder.AddAttribute(59, "Raised", true);
 					formBuilder.AddAttribute(60, "ChildContent", (RenderFragment)(buttonBuilder =>
 					{
@@ -219,7 +219,7 @@ namespace SPWA.LoginFeatures.Account.Pages
 			builder.CloseElement();
 		}
 
-		private async Task RegisterUser()
+		private async Task SignInUser()
 		{
 
 			var user = await userManager.FindByEmailAsync(signInModel.Email);

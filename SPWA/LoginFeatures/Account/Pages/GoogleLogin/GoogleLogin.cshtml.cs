@@ -42,7 +42,6 @@ namespace SPWA.LoginFeatures.Account.Pages.GoogleLogin
         [TempData]
         public string ErrorMessage { get; set; }
 
-        [HttpPost]
         public async Task<IActionResult> OnGetAsync(string returnUrl = null)
         {
 
