@@ -9,6 +9,8 @@ using SPWA.DataAccess.Data.Models;
 using Project.Data.Project;
 using Microsoft.AspNetCore.Components.Server;
 using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace SPWA.Pages
 {
@@ -170,272 +172,272 @@ namespace SPWA.Pages
         /// diffing. They must stay unique and constant for a given position, including the ones
         /// inside the foreach, rather than being computed per item.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<global::MatBlazor.MatDialogTitle>(0);
-            __builder.AddAttribute(1, "Class", "mat-h1");
-            __builder.AddAttribute(2, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
-                __builder2.AddMarkupContent(3, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatButton>(4);
-                __builder2.AddAttribute(5, "Label", "Project Name");
-                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(6, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ProjectClick));
-                __builder2.AddAttribute(7, "RefBack", buttonForwardRef);
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(8, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatMenu>(9);
-                __builder2.AddAttribute(10, "TargetForwardRef", buttonForwardRef);
-                __builder2.AddAttribute(11, "Style", "font-family:\'Nunito\';font-size:x-large");
-                __builder2.AddAttribute(12, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
-                    __builder3.AddMarkupContent(13, "\r\n        ");
-                    __builder3.OpenComponent<global::MatBlazor.MatList>(14);
-                    __builder3.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
-                        __builder4.AddMarkupContent(16, "\r\n");
+            builder.OpenComponent<MatDialogTitle>(0);
+            builder.AddAttribute(1, "Class", "mat-h1");
+            builder.AddAttribute(2, "ChildContent", (RenderFragment)(titleBuilder => {
+                titleBuilder.AddMarkupContent(3, "\r\n    ");
+                titleBuilder.OpenComponent<MatButton>(4);
+                titleBuilder.AddAttribute(5, "Label", "Project Name");
+                titleBuilder.AddAttribute(6, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ProjectClick));
+                titleBuilder.AddAttribute(7, "RefBack", buttonForwardRef);
+                titleBuilder.CloseComponent();
+                titleBuilder.AddMarkupContent(8, "\r\n    ");
+                titleBuilder.OpenComponent<MatMenu>(9);
+                titleBuilder.AddAttribute(10, "TargetForwardRef", buttonForwardRef);
+                titleBuilder.AddAttribute(11, "Style", "font-family:\'Nunito\';font-size:x-large");
+                titleBuilder.AddAttribute(12, "ChildContent", (RenderFragment)(menuBuilder => {
+                    menuBuilder.AddMarkupContent(13, "\r\n        ");
+                    menuBuilder.OpenComponent<MatList>(14);
+                    menuBuilder.AddAttribute(15, "ChildContent", (RenderFragment)(listBuilder => {
+                        listBuilder.AddMarkupContent(16, "\r\n");
                         // The menu holds one item per project returned for the user. If that list
                         // is empty, the menu opens with no entries.
                         foreach (var project in projects)
                         {
-                            __builder4.AddContent(17, "                ");
-                            __builder4.OpenComponent<global::MatBlazor.MatListItem>(18);
+                            listBuilder.AddContent(17, "                ");
+                            listBuilder.OpenComponent<MatListItem>(18);
                             // Every project item is wired to the same handler with no argument, so
                             // the handler cannot tell which project was clicked.
-                            __builder4.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(19, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ProjectItemClick));
-                            __builder4.AddAttribute(20, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                                __builder5.AddContent(21, project.Title);
+                            listBuilder.AddAttribute(19, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ProjectItemClick));
+                            listBuilder.AddAttribute(20, "ChildContent", (RenderFragment)(itemBuilder => {
+                                itemBuilder.AddContent(21, project.Title);
                             }
                             ));
-                            __builder4.CloseComponent();
-                            __builder4.AddMarkupContent(22, "\r\n");
+                            listBuilder.CloseComponent();
+                            listBuilder.AddMarkupContent(22, "\r\n");
                         }
-                        __builder4.AddContent(23, "        ");
+                        listBuilder.AddContent(23, "        ");
                     }
                     ));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(24, "\r\n    ");
+                    menuBuilder.CloseComponent();
+                    menuBuilder.AddMarkupContent(24, "\r\n    ");
                 }
                 ));
                 // The reference capture stores the MatMenu instance so that ProjectClick can open
                 // it from code.
-                __builder2.AddComponentReferenceCapture(25, __value => {
-                    ProjectList = (global::MatBlazor.MatMenu)__value;
+                titleBuilder.AddComponentReferenceCapture(25, menu => {
+                    ProjectList = (MatMenu)menu;
                 }
                 );
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(26, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatButton>(27);
-                __builder2.AddAttribute(28, "Label", "Sprint #");
-                __builder2.AddAttribute<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(29, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, SprintClick));
-                __builder2.AddAttribute(30, "RefBack", sprintForwardRef);
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(31, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatMenu>(32);
-                __builder2.AddAttribute(33, "TargetForwardRef", sprintForwardRef);
-                __builder2.AddAttribute(34, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
-                    __builder3.AddMarkupContent(35, "\r\n        ");
-                    __builder3.OpenComponent<global::MatBlazor.MatList>(36);
-                    __builder3.AddAttribute(37, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
-                        __builder4.AddMarkupContent(38, "\r\n            ");
+                titleBuilder.CloseComponent();
+                titleBuilder.AddMarkupContent(26, "\r\n    ");
+                titleBuilder.OpenComponent<MatButton>(27);
+                titleBuilder.AddAttribute(28, "Label", "Sprint #");
+                titleBuilder.AddAttribute(29, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, SprintClick));
+                titleBuilder.AddAttribute(30, "RefBack", sprintForwardRef);
+                titleBuilder.CloseComponent();
+                titleBuilder.AddMarkupContent(31, "\r\n    ");
+                titleBuilder.OpenComponent<MatMenu>(32);
+                titleBuilder.AddAttribute(33, "TargetForwardRef", sprintForwardRef);
+                titleBuilder.AddAttribute(34, "ChildContent", (RenderFragment)(menuBuilder => {
+                    menuBuilder.AddMarkupContent(35, "\r\n        ");
+                    menuBuilder.OpenComponent<MatList>(36);
+                    menuBuilder.AddAttribute(37, "ChildContent", (RenderFragment)(listBuilder => {
+                        listBuilder.AddMarkupContent(38, "\r\n            ");
                         // The sprint entries are fixed at six and do not depend on the loaded
                         // projects or evaluations.
-                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(39);
-                        __builder4.AddAttribute(40, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                            __builder5.AddContent(41, "Sprint 1");
+                        listBuilder.OpenComponent<MatListItem>(39);
+                        listBuilder.AddAttribute(40, "ChildContent", (RenderFragment)(itemBuilder => {
+                            itemBuilder.AddContent(41, "Sprint 1");
                         }
                         ));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(42, "\r\n            ");
-                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(43);
-                        __builder4.AddAttribute(44, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                            __builder5.AddContent(45, "Sprint 2");
+                        listBuilder.CloseComponent();
+                        listBuilder.AddMarkupContent(42, "\r\n            ");
+                        listBuilder.OpenComponent<MatListItem>(43);
+                        listBuilder.AddAttribute(44, "ChildContent", (RenderFragment)(itemBuilder => {
+                            itemBuilder.AddContent(45, "Sprint 2");
                         }
                         ));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(46, "\r\n            ");
-                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(47);
-                        __builder4.AddAttribute(48, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                            __builder5.AddContent(49, "Sprint 3");
+                        listBuilder.CloseComponent();
+                        listBuilder.AddMarkupContent(46, "\r\n            ");
+                        listBuilder.OpenComponent<MatListItem>(47);
+                        listBuilder.AddAttribute(48, "ChildContent", (RenderFragment)(itemBuilder => {
+                            itemBuilder.AddContent(49, "Sprint 3");
                         }
                         ));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(50, "\r\n            ");
-                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(51);
-                        __builder4.AddAttribute(52, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                            __builder5.AddContent(53, "Sprint 4");
+                        listBuilder.CloseComponent();
+                        listBuilder.AddMarkupContent(50, "\r\n            ");
+                        listBuilder.OpenComponent<MatListItem>(51);
+                        listBuilder.AddAttribute(52, "ChildContent", (RenderFragment)(itemBuilder => {
+                            itemBuilder.AddContent(53, "Sprint 4");
                         }
                         ));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(54, "\r\n            ");
-                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(55);
-                        __builder4.AddAttribute(56, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                            __builder5.AddContent(57, "Sprint 5");
+                        listBuilder.CloseComponent();
+                        listBuilder.AddMarkupContent(54, "\r\n            ");
+                        listBuilder.OpenComponent<MatListItem>(55);
+                        listBuilder.AddAttribute(56, "ChildContent", (RenderFragment)(itemBuilder => {
+                            itemBuilder.AddContent(57, "Sprint 5");
                         }
                         ));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(58, "\r\n            ");
-                        __builder4.OpenComponent<global::MatBlazor.MatListItem>(59);
-                        __builder4.AddAttribute(60, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder5 => {
-                            __builder5.AddContent(61, "Sprint 6");
+                        listBuilder.CloseComponent();
+                        listBuilder.AddMarkupContent(58, "\r\n            ");
+                        listBuilder.OpenComponent<MatListItem>(59);
+                        listBuilder.AddAttribute(60, "ChildContent", (RenderFragment)(itemBuilder => {
+                            itemBuilder.AddContent(61, "Sprint 6");
                         }
                         ));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(62, "\r\n        ");
+                        listBuilder.CloseComponent();
+                        listBuilder.AddMarkupContent(62, "\r\n        ");
                     }
                     ));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(63, "\r\n    ");
+                    menuBuilder.CloseComponent();
+                    menuBuilder.AddMarkupContent(63, "\r\n    ");
                 }
                 ));
                 // The reference capture stores the sprint menu so that SprintClick can open it.
-                __builder2.AddComponentReferenceCapture(64, __value => {
-                    SprintList = (global::MatBlazor.MatMenu)__value;
+                titleBuilder.AddComponentReferenceCapture(64, menu => {
+                    SprintList = (MatMenu)menu;
                 }
                 );
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(65, "\r\n");
+                titleBuilder.CloseComponent();
+                titleBuilder.AddMarkupContent(65, "\r\n");
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(66, "\r\n");
-            __builder.OpenComponent<global::MatBlazor.MatDivider>(67);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(68, "\r\n");
-            __builder.OpenComponent<global::MatBlazor.MatTabGroup>(69);
-            __builder.AddAttribute(70, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 => {
-                __builder2.AddMarkupContent(71, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatTab>(72);
-                __builder2.AddAttribute(73, "Label", "Individual");
-                __builder2.AddAttribute(74, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
-                    __builder3.AddMarkupContent(75, "\r\n        ");
-                    __builder3.OpenComponent<global::MatBlazor.MatTable<global::SPWA.DataAccess.Data.EvalAnswers>>(76);
-                    __builder3.AddAttribute(77, "Class", "mat-elevation-z5");
-                    __builder3.AddAttribute(78, "Items", responsesSE);
-                    __builder3.AddAttribute(79, "LoadOnScroll", true);
-                    __builder3.AddAttribute(80, "ShowPaging", true);
-                    __builder3.AddAttribute(81, "SortLabel", "Questions");
-                    __builder3.AddAttribute(82, "DebounceMilliseconds", 150);
+            builder.CloseComponent();
+            builder.AddMarkupContent(66, "\r\n");
+            builder.OpenComponent<MatDivider>(67);
+            builder.CloseComponent();
+            builder.AddMarkupContent(68, "\r\n");
+            builder.OpenComponent<MatTabGroup>(69);
+            builder.AddAttribute(70, "ChildContent", (RenderFragment)(tabsBuilder => {
+                tabsBuilder.AddMarkupContent(71, "\r\n    ");
+                tabsBuilder.OpenComponent<MatTab>(72);
+                tabsBuilder.AddAttribute(73, "Label", "Individual");
+                tabsBuilder.AddAttribute(74, "ChildContent", (RenderFragment)(tabBuilder => {
+                    tabBuilder.AddMarkupContent(75, "\r\n        ");
+                    tabBuilder.OpenComponent<MatTable<SPWA.DataAccess.Data.EvalAnswers>>(76);
+                    tabBuilder.AddAttribute(77, "Class", "mat-elevation-z5");
+                    tabBuilder.AddAttribute(78, "Items", responsesSE);
+                    tabBuilder.AddAttribute(79, "LoadOnScroll", true);
+                    tabBuilder.AddAttribute(80, "ShowPaging", true);
+                    tabBuilder.AddAttribute(81, "SortLabel", "Questions");
+                    tabBuilder.AddAttribute(82, "DebounceMilliseconds", 150);
                     // A page size of 30 fits all 27 self-evaluation rows, so paging shows a single
                     // page.
-                    __builder3.AddAttribute(83, "PageSize", 30);
-                    __builder3.AddAttribute(84, "HeaderRowTemplate", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
-                        __builder4.AddMarkupContent(85, "\r\n                ");
+                    tabBuilder.AddAttribute(83, "PageSize", 30);
+                    tabBuilder.AddAttribute(84, "HeaderRowTemplate", (RenderFragment)(headerBuilder => {
+                        headerBuilder.AddMarkupContent(85, "\r\n                ");
                         // The header holds three columns. Each row template must output exactly
                         // three td cells, in the order question, Student 1, Student 2, to stay
                         // aligned with it.
-                        __builder4.AddMarkupContent(86, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
-                        __builder4.AddMarkupContent(87, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
-                        __builder4.AddMarkupContent(88, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
+                        headerBuilder.AddMarkupContent(86, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
+                        headerBuilder.AddMarkupContent(87, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
+                        headerBuilder.AddMarkupContent(88, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
                     }
                     ));
                     // context is the EvalAnswers row for the current item. Its three string
                     // properties are added as text content, so Blazor HTML-encodes them.
-                    __builder3.AddAttribute(89, "RowTemplate", (Microsoft.AspNetCore.Components.RenderFragment<global::SPWA.DataAccess.Data.EvalAnswers>)((context) => (__builder4) => {
-                        __builder4.AddMarkupContent(90, "\r\n                ");
-                        __builder4.OpenElement(91, "td");
-                        __builder4.AddContent(92, context.Questions);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(93, "\r\n                ");
-                        __builder4.OpenElement(94, "td");
-                        __builder4.AddContent(95, context.Student1);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(96, "\r\n                ");
-                        __builder4.OpenElement(97, "td");
-                        __builder4.AddContent(98, context.Student2);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(99, "\r\n            ");
+                    tabBuilder.AddAttribute(89, "RowTemplate", (RenderFragment<SPWA.DataAccess.Data.EvalAnswers>)((context) => (rowBuilder) => {
+                        rowBuilder.AddMarkupContent(90, "\r\n                ");
+                        rowBuilder.OpenElement(91, "td");
+                        rowBuilder.AddContent(92, context.Questions);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(93, "\r\n                ");
+                        rowBuilder.OpenElement(94, "td");
+                        rowBuilder.AddContent(95, context.Student1);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(96, "\r\n                ");
+                        rowBuilder.OpenElement(97, "td");
+                        rowBuilder.AddContent(98, context.Student2);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(99, "\r\n            ");
                     }
                     ));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(100, "\r\n    ");
+                    tabBuilder.CloseComponent();
+                    tabBuilder.AddMarkupContent(100, "\r\n    ");
                 }
                 ));
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(101, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatTab>(102);
-                __builder2.AddAttribute(103, "Label", "Teammate");
-                __builder2.AddAttribute(104, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
-                    __builder3.AddMarkupContent(105, "\r\n        ");
-                    __builder3.OpenComponent<global::MatBlazor.MatTable<global::SPWA.DataAccess.Data.EvalAnswers>>(106);
-                    __builder3.AddAttribute(107, "Class", "mat-elevation-z5");
-                    __builder3.AddAttribute(108, "Items", responsesTM);
-                    __builder3.AddAttribute(109, "LoadOnScroll", true);
-                    __builder3.AddAttribute(110, "ShowPaging", true);
-                    __builder3.AddAttribute(111, "SortLabel", "Questions");
-                    __builder3.AddAttribute(112, "DebounceMilliseconds", 150);
+                tabsBuilder.CloseComponent();
+                tabsBuilder.AddMarkupContent(101, "\r\n    ");
+                tabsBuilder.OpenComponent<MatTab>(102);
+                tabsBuilder.AddAttribute(103, "Label", "Teammate");
+                tabsBuilder.AddAttribute(104, "ChildContent", (RenderFragment)(tabBuilder => {
+                    tabBuilder.AddMarkupContent(105, "\r\n        ");
+                    tabBuilder.OpenComponent<MatTable<SPWA.DataAccess.Data.EvalAnswers>>(106);
+                    tabBuilder.AddAttribute(107, "Class", "mat-elevation-z5");
+                    tabBuilder.AddAttribute(108, "Items", responsesTM);
+                    tabBuilder.AddAttribute(109, "LoadOnScroll", true);
+                    tabBuilder.AddAttribute(110, "ShowPaging", true);
+                    tabBuilder.AddAttribute(111, "SortLabel", "Questions");
+                    tabBuilder.AddAttribute(112, "DebounceMilliseconds", 150);
                     // A page size of 50 covers the 37 teammate rows on one page.
-                    __builder3.AddAttribute(113, "PageSize", 50);
-                    __builder3.AddAttribute(114, "HeaderRowTemplate", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
-                        __builder4.AddMarkupContent(115, "\r\n                ");
-                        __builder4.AddMarkupContent(116, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
-                        __builder4.AddMarkupContent(117, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
-                        __builder4.AddMarkupContent(118, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
+                    tabBuilder.AddAttribute(113, "PageSize", 50);
+                    tabBuilder.AddAttribute(114, "HeaderRowTemplate", (RenderFragment)(headerBuilder => {
+                        headerBuilder.AddMarkupContent(115, "\r\n                ");
+                        headerBuilder.AddMarkupContent(116, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
+                        headerBuilder.AddMarkupContent(117, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
+                        headerBuilder.AddMarkupContent(118, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
                     }
                     ));
-                    __builder3.AddAttribute(119, "RowTemplate", (Microsoft.AspNetCore.Components.RenderFragment<global::SPWA.DataAccess.Data.EvalAnswers>)((context) => (__builder4) => {
-                        __builder4.AddMarkupContent(120, "\r\n                ");
-                        __builder4.OpenElement(121, "td");
-                        __builder4.AddContent(122, context.Questions);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(123, "\r\n                ");
-                        __builder4.OpenElement(124, "td");
-                        __builder4.AddContent(125, context.Student1);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(126, "\r\n                ");
-                        __builder4.OpenElement(127, "td");
-                        __builder4.AddContent(128, context.Student2);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(129, "\r\n            ");
+                    tabBuilder.AddAttribute(119, "RowTemplate", (RenderFragment<SPWA.DataAccess.Data.EvalAnswers>)((context) => (rowBuilder) => {
+                        rowBuilder.AddMarkupContent(120, "\r\n                ");
+                        rowBuilder.OpenElement(121, "td");
+                        rowBuilder.AddContent(122, context.Questions);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(123, "\r\n                ");
+                        rowBuilder.OpenElement(124, "td");
+                        rowBuilder.AddContent(125, context.Student1);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(126, "\r\n                ");
+                        rowBuilder.OpenElement(127, "td");
+                        rowBuilder.AddContent(128, context.Student2);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(129, "\r\n            ");
                     }
                     ));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(130, "\r\n    ");
+                    tabBuilder.CloseComponent();
+                    tabBuilder.AddMarkupContent(130, "\r\n    ");
                 }
                 ));
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(131, "\r\n    ");
-                __builder2.OpenComponent<global::MatBlazor.MatTab>(132);
-                __builder2.AddAttribute(133, "Label", "ProductOwner");
-                __builder2.AddAttribute(134, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder3 => {
-                    __builder3.AddMarkupContent(135, "\r\n        ");
-                    __builder3.OpenComponent<global::MatBlazor.MatTable<global::SPWA.DataAccess.Data.EvalAnswers>>(136);
-                    __builder3.AddAttribute(137, "Class", "mat-elevation-z5");
-                    __builder3.AddAttribute(138, "Items", responsesPO);
-                    __builder3.AddAttribute(139, "LoadOnScroll", true);
-                    __builder3.AddAttribute(140, "ShowPaging", true);
-                    __builder3.AddAttribute(141, "SortLabel", "Questions");
-                    __builder3.AddAttribute(142, "DebounceMilliseconds", 150);
+                tabsBuilder.CloseComponent();
+                tabsBuilder.AddMarkupContent(131, "\r\n    ");
+                tabsBuilder.OpenComponent<MatTab>(132);
+                tabsBuilder.AddAttribute(133, "Label", "ProductOwner");
+                tabsBuilder.AddAttribute(134, "ChildContent", (RenderFragment)(tabBuilder => {
+                    tabBuilder.AddMarkupContent(135, "\r\n        ");
+                    tabBuilder.OpenComponent<MatTable<SPWA.DataAccess.Data.EvalAnswers>>(136);
+                    tabBuilder.AddAttribute(137, "Class", "mat-elevation-z5");
+                    tabBuilder.AddAttribute(138, "Items", responsesPO);
+                    tabBuilder.AddAttribute(139, "LoadOnScroll", true);
+                    tabBuilder.AddAttribute(140, "ShowPaging", true);
+                    tabBuilder.AddAttribute(141, "SortLabel", "Questions");
+                    tabBuilder.AddAttribute(142, "DebounceMilliseconds", 150);
                     // A page size of 5 covers the 4 product-owner rows.
-                    __builder3.AddAttribute(143, "PageSize", 5);
-                    __builder3.AddAttribute(144, "HeaderRowTemplate", (Microsoft.AspNetCore.Components.RenderFragment)(__builder4 => {
-                        __builder4.AddMarkupContent(145, "\r\n                ");
-                        __builder4.AddMarkupContent(146, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
-                        __builder4.AddMarkupContent(147, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
-                        __builder4.AddMarkupContent(148, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
+                    tabBuilder.AddAttribute(143, "PageSize", 5);
+                    tabBuilder.AddAttribute(144, "HeaderRowTemplate", (RenderFragment)(headerBuilder => {
+                        headerBuilder.AddMarkupContent(145, "\r\n                ");
+                        headerBuilder.AddMarkupContent(146, "<th style=\"min-width:350px;\">Questions</th>\r\n                ");
+                        headerBuilder.AddMarkupContent(147, "<th style=\"min-width:145px;\">Student 1</th>\r\n                ");
+                        headerBuilder.AddMarkupContent(148, "<th style=\"min-width:145px;\">Student 2</th>\r\n            ");
                     }
                     ));
-                    __builder3.AddAttribute(149, "RowTemplate", (Microsoft.AspNetCore.Components.RenderFragment<global::SPWA.DataAccess.Data.EvalAnswers>)((context) => (__builder4) => {
-                        __builder4.AddMarkupContent(150, "\r\n                ");
-                        __builder4.OpenElement(151, "td");
-                        __builder4.AddContent(152, context.Questions);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(153, "\r\n                ");
-                        __builder4.OpenElement(154, "td");
-                        __builder4.AddContent(155, context.Student1);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(156, "\r\n                ");
-                        __builder4.OpenElement(157, "td");
-                        __builder4.AddContent(158, context.Student2);
-                        __builder4.CloseElement();
-                        __builder4.AddMarkupContent(159, "\r\n            ");
+                    tabBuilder.AddAttribute(149, "RowTemplate", (RenderFragment<SPWA.DataAccess.Data.EvalAnswers>)((context) => (rowBuilder) => {
+                        rowBuilder.AddMarkupContent(150, "\r\n                ");
+                        rowBuilder.OpenElement(151, "td");
+                        rowBuilder.AddContent(152, context.Questions);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(153, "\r\n                ");
+                        rowBuilder.OpenElement(154, "td");
+                        rowBuilder.AddContent(155, context.Student1);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(156, "\r\n                ");
+                        rowBuilder.OpenElement(157, "td");
+                        rowBuilder.AddContent(158, context.Student2);
+                        rowBuilder.CloseElement();
+                        rowBuilder.AddMarkupContent(159, "\r\n            ");
                     }
                     ));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(160, "\r\n    ");
+                    tabBuilder.CloseComponent();
+                    tabBuilder.AddMarkupContent(160, "\r\n    ");
                 }
                 ));
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(161, "\r\n");
+                tabsBuilder.CloseComponent();
+                tabsBuilder.AddMarkupContent(161, "\r\n");
             }
             ));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
 
         [CascadingParameter] private Task<AuthenticationState> authenticationStateTask { get; set; }
@@ -513,13 +515,13 @@ namespace SPWA.Pages
             // for example during the first render, has to allow for that.
             evaluations = await EvaluationServices.GetEvaluationAsync(user.Identity.Name);
         }
-        public void ProjectClick(Microsoft.AspNetCore.Components.Web.MouseEventArgs e)
+        public void ProjectClick(MouseEventArgs e)
         {
             // OpenAsync starts opening the menu captured in ProjectList. This requires a render to
             // have happened first, so that the reference is set.
             this.ProjectList.OpenAsync();
         }
-        public void SprintClick(Microsoft.AspNetCore.Components.Web.MouseEventArgs e)
+        public void SprintClick(MouseEventArgs e)
         {
             // This opens the sprint menu captured in SprintList. The same render-first requirement
             // applies as for ProjectList.
